@@ -11,7 +11,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using WPFSample;
 using Clipboard = System.Windows.Clipboard;
 using Screen = System.Windows.Forms.Screen;
 

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using CaptureScreenDemo.Controls;
-using CaptureScreenDemo.Properties;
 
 
 namespace CaptureScreenDemo

@@ -18,8 +18,6 @@ using PrimaryScreen = System.Windows.Forms.Screen;
 using Microsoft.Win32;
 using WinForms = System.Windows.Forms;
 using Interop = System.Windows.Interop;
-using CaptureScreenDemo.WindowUtility;
-using CaptureScreenDemo.NoteProcess;
 using LinqToTwitter;
 
 

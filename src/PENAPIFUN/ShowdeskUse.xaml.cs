@@ -213,5 +213,15 @@ namespace CaptureScreenDemo
             this.m_id = _id;
 
         }
+
+        // 白板的撤销记录：m_BackBrush 是画笔前的页面，m_tc 是改动的贴图
+        public PENAPIFUN.MyTC m_tc;
+        public MyRDItem(string mpath, System.Windows.Media.Imaging.BitmapSource back, PENAPIFUN.MyTC tc, int _id)
+        {
+            this.m_path = mpath;
+            this.m_BackBrush = back;
+            this.m_tc = tc;
+            this.m_id = _id;
+        }
     }
 }
