@@ -155,6 +155,7 @@ namespace CaptureScreenDemo
         public static int API_getListZt() { throw new NotImplementedException(); }
         public static void API_SetListZt(string state) { throw new NotImplementedException(); }
         public static bool RendShowdeskId(int[] ids) { throw new NotImplementedException(); }
+        public static void API_SetShowdeskId(int[] ids) { throw new NotImplementedException(); }
         // 绘图层保存笔记和笔记库列出笔记用
         public static int API_NewNote() { throw new NotImplementedException(); }
         public static void API_SetInfo(int noteId, int[] info) { throw new NotImplementedException(); }
