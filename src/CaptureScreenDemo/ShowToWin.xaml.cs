@@ -24,6 +24,10 @@ namespace CaptureScreenDemo
             m_idList.Clear();
             m_ImagesoureList.Clear();
             this.Top = SystemParameters.WorkArea.Top;
+            // 先放回已存的便签，新钉的笔记不会把它们挤掉
+            int[] tmpids = new int[g_ShowWinmun];
+            NoteAPI.RendShowdeskId(tmpids);
+            findlistid(tmpids);
             findlistid(noteIds);
         }
 
