@@ -1,5 +1,3 @@
-using System;
-
 namespace CaptureScreenDemo
 {
     /// <summary>
@@ -7,7 +5,21 @@ namespace CaptureScreenDemo
     /// </summary>
     public class MYAPI
     {
-        public void test1() { throw new NotImplementedException(); }
-        public int fulltest() { throw new NotImplementedException(); }
+        /// <summary>
+        /// 新建 Sketch 之前调用：上一个白板已经关掉，放掉它留下的引用和内存。
+        /// </summary>
+        public void test1()
+        {
+            New_page.g_whit = null;
+            NoteAPI.FlushMemory();
+        }
+
+        /// <summary>
+        /// 主屏幕的方向：0 横向，1 旋转 90 度，2 旋转 180 度，3 旋转 270 度（与 dmDisplayOrientation 相同）。
+        /// </summary>
+        public int fulltest()
+        {
+            return (int)System.Windows.Forms.SystemInformation.ScreenOrientation;
+        }
     }
 }
