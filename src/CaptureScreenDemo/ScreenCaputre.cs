@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 
 namespace CaptureScreenDemo
@@ -10,6 +9,16 @@ namespace CaptureScreenDemo
     {
         public MaskWindow m_mask;
 
-        public void StartCaputre(int timeoutSeconds, Size? defaultSize, int mode) { throw new NotImplementedException(); }
+        /// <summary>
+        /// timeoutSeconds 秒内没有选区就取消；只点一下时选区取 defaultSize（上次的大小）；mode 是开始时的形状（1 矩形，2 椭圆）。
+        /// </summary>
+        public void StartCaputre(int timeoutSeconds, Size? defaultSize, int mode)
+        {
+            MaskCanvas.getisclear(mode);
+            MaskWindow.screenSnapshot = HelperMethods.GetScreenSnapshot();
+            m_mask = new MaskWindow(timeoutSeconds, defaultSize);
+            m_mask.Show();
+            m_mask.Activate();
+        }
     }
 }
