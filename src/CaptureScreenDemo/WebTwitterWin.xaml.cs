@@ -1,13 +1,22 @@
 using System;
+using System.ComponentModel;
+using System.Configuration;
+using System.IO;
+using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Navigation;
+using LinqToTwitter;
 
 namespace CaptureScreenDemo
 {
     /// <summary>
-    /// Twitter 登录和分享。
+    /// Twitter 登录和分享。Sharelist 只建一次这个窗口，之后一直复用，所以关闭时只隐藏。
     /// </summary>
     public partial class WebTwitterWin : Window
     {
+        private string m_CallbackUrl;
+        private WebAuthorizer m_auth;
+        private TwitterContext m_twitter;
         public bool _islogin;
         public string _fxpath;
         public string _tennanme;
@@ -19,7 +28,86 @@ namespace CaptureScreenDemo
             InitializeComponent();
         }
 
-        public void sharepicture() { throw new NotImplementedException(); }
-        public void logouttwitter() { throw new NotImplementedException(); }
+        private void WebTwitterWin_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            m_CallbackUrl = ConfigurationManager.AppSettings["TWCallbackUrl"];
+            m_auth = new WebAuthorizer
+            {
+                CredentialStore = new InMemoryCredentialStore
+                {
+                    ConsumerKey = ConfigurationManager.AppSettings["TWAppKey"],
+                    ConsumerSecret = ConfigurationManager.AppSettings["TWAppSecret"]
+                },
+                PerformRedirect = url => WebBrowser1.Navigate(url)
+            };
+            m_twitter = new TwitterContext(m_auth);
+
+            m_auth.BeginAuthorization(m_CallbackUrl);
+        }
+
+        /// <summary>
+        /// 登录后 Twitter 带着 oauth_verifier 转到回调页：换取 access token，隐藏窗口，
+        /// 有图片时（分享按钮打开的登录）接着分享。
+        /// </summary>
+        private void WebBrowser1_OnNavigated(object sender, NavigationEventArgs e)
+        {
+            if (e.Uri.Query.Contains("oauth_verifier="))
+            {
+                m_auth.CompleteAuthorization(e.Uri);
+                _islogin = m_auth.IsAuthorized;
+                Visibility = Visibility.Hidden;
+                if (_islogin)
+                {
+                    sharepicture();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 未登录时重新打开登录页；已登录且有图片时，在后台上传图片并以 _tennanme 发推，完成后显示结果。
+        /// </summary>
+        public void sharepicture()
+        {
+            if (!_islogin)
+            {
+                m_auth.BeginAuthorization(m_CallbackUrl);
+                ShowDialog();
+            }
+            else if (_fxpath != null)
+            {
+                string fxpath = _fxpath;
+                string tennanme = _tennanme;
+                Task.Factory.StartNew(() =>
+                {
+                    Media media = m_twitter.UploadMedia(File.ReadAllBytes(fxpath), "image/png", "tweet_image");
+                    Status tweet = media == null ? null : m_twitter.Tweet(tennanme, media.MediaID);
+                    Dispatcher.Invoke(() => myShowMessageBox(tweet != null));
+                });
+            }
+        }
+
+        /// <summary>
+        /// SharingSettings receives 1 for success and 0 for failure.
+        /// </summary>
+        public void myShowMessageBox(bool isok)
+        {
+            SharingSettings sharingsettings = new SharingSettings(isok ? 1 : 0);
+            sharingsettings.ShowDialog();
+        }
+
+        /// <summary>
+        /// 退出 Twitter 登录：浏览器打开注销页，下次分享重新登录。
+        /// </summary>
+        public void logouttwitter()
+        {
+            WebBrowser1.Navigate(ConfigurationManager.AppSettings["TWLogoutUrl"]);
+            _islogin = false;
+        }
+
+        private void WebTwitterWin_OnClosing(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Visibility = Visibility.Hidden;
+        }
     }
 }

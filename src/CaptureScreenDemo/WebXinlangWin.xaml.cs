@@ -52,6 +52,7 @@ namespace CaptureScreenDemo
             if (Regex.IsMatch(e.Uri.Query, pattern))
             {
                 string code = Regex.Match(e.Uri.Query, pattern).Groups[1].Value;
+                int isshare = Sharelist.g_isshare;
 
                 // The token exchange runs off the UI thread so navigation is not blocked;
                 // Sharemypic only runs after the token has been obtained.
@@ -61,7 +62,7 @@ namespace CaptureScreenDemo
                     _islogin = true;
                     // Sharing starts automatically only when the share list flag equals 1;
                     // otherwise the window just logs in.
-                    if(Sharelist.g_isshare==1)
+                    if(isshare==1)
                     {
                         Sharemypic();
                     }

@@ -241,6 +241,8 @@ namespace CaptureScreenDemo
             }
             else
             {
+                _WebTwitterWin._fxpath = fxpath;
+                _WebTwitterWin._tennanme = tennanme;
                 _WebTwitterWin.sharepicture();
             }
             g_isshare = 0;
