@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 
 namespace CaptureScreenDemo.APIUtility
 {
@@ -7,6 +8,17 @@ namespace CaptureScreenDemo.APIUtility
     /// </summary>
     public static class APIConfig
     {
-        public static string GetValueFromConfig(string key) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 返回 appSettings 中 key 的值，没有此项时返回空串。
+        /// </summary>
+        public static string GetValueFromConfig(string key)
+        {
+            string value = ConfigurationManager.AppSettings[key];
+            if (value == null)
+            {
+                return "";
+            }
+            return value;
+        }
     }
 }
