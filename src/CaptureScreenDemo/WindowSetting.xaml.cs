@@ -2310,6 +2310,15 @@ namespace CaptureScreenDemo
             UEClose.Visibility = Visibility.Visible;
             UEShow.Visibility = Visibility.Hidden;
         }
+        private void Imageabout202_OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            if (_WinAbout == null)
+            {
+                _WinAbout = new WindowSettingAbout();
+                _WinAbout.Owner = this;
+            }
+            _WinAbout.Show();
+        }
         /// <summary>
         /// Stores "0" under IsZdGx and enables the manual update button.
         /// </summary>
