@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Media.Imaging;
 
@@ -14,6 +13,14 @@ namespace CaptureScreenDemo
             InitializeComponent();
         }
 
-        public void ShowSketch(int noteId, int showType, BitmapSource bs = null, string path = null) { throw new NotImplementedException(); }
+        /// <summary>
+        /// 截图用 showType 2 和图片打开，保存过的笔记用它的 id 和类型，新白板用 (0, 1)。
+        /// </summary>
+        public void ShowSketch(int noteId, int showType, BitmapSource bs = null, string path = null)
+        {
+            RootLayout.Children.Add(new WhiteBoard(this, noteId, showType, bs, path));
+            Show();
+            Activate();
+        }
     }
 }
