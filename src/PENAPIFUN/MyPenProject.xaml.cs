@@ -388,6 +388,8 @@ namespace PENAPIFUN
                 if (rd.m_tc != null)
                 {
                     rd.m_tc.UnDo();
+                    //撤销后的位置也要存进笔记
+                    rd.m_tc.m_isneedsave = true;
                 }
                 else if (rd.m_BackBrush != null)
                 {
