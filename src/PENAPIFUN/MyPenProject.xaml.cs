@@ -108,8 +108,7 @@ namespace PENAPIFUN
             m_isload = true;
             m_isnone = true;
             NoteAPI.API_SetActiveNote(m_noteid);
-            int miss = 0;
-            for (int i = 1; i <= m_tcmax || miss == 0; i++)
+            for (int i = 1; ; i++)
             {
                 MyTC tc = new MyTC(i, m_RDList);
                 tc.LoadTC(tcgrid);
@@ -117,12 +116,32 @@ namespace PENAPIFUN
                 {
                     m_tclist.Add(tc);
                     if (i > m_tcmax) m_tcmax = i;
+                    SetTCFile(tc, i);
                 }
-                else
+                else if (i > m_tcmax)
                 {
-                    miss++;
+                    break;
                 }
             }
+        }
+
+        /// <summary>
+        /// 贴图在 Loaded 里记下的第一份撤销快照用的是 fileaddress，读出来的贴图那时还没有设过，
+        /// 所以在它之后把快照的图片地址改成这个贴图自己的文件。
+        /// </summary>
+        private void SetTCFile(MyTC tc, int index)
+        {
+            StringBuilder filename = new StringBuilder(260);
+            NoteAPI.API_GetTc(index, new double[20], new uint[20], new uint[20], new uint[20],
+                new StringBuilder(260), new StringBuilder(1048576), filename, new uint[2]);
+            string file = filename.ToString();
+            tc.Loaded += (s, e) =>
+            {
+                if (tc.m_mrd != null)
+                {
+                    tc.m_mrd.m_imgaddress = file;
+                }
+            };
         }
 
         private string GetNoteImg()
