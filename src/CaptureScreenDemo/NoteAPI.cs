@@ -194,6 +194,7 @@ namespace CaptureScreenDemo
         internal class NoteItem
         {
             public int id;
+            public int lasttc;
             public int[] info = new int[10];
             public List<NoteTc> tcs = new List<NoteTc>();
         }
@@ -201,7 +202,6 @@ namespace CaptureScreenDemo
         internal class NoteStore
         {
             public int lastid;
-            public int lasttc;
             public List<NoteItem> notes = new List<NoteItem>();
             public int[] showdesk;
         }
@@ -379,7 +379,7 @@ namespace CaptureScreenDemo
         }
 
         // ---- 贴图 ----
-        // 贴图属于当前笔记，编号在整个笔记库里唯一
+        // 贴图属于当前笔记，每个笔记的贴图从 1 开始编号（绘图层重新打开笔记时按编号读回）
 
         /// <summary>
         /// 给当前笔记加一个贴图，返回它的编号（大于 0），没有当前笔记时返回 0。
@@ -394,7 +394,7 @@ namespace CaptureScreenDemo
                     return 0;
                 }
                 NoteTc tc = new NoteTc();
-                tc.index = ++g_store.lasttc;
+                tc.index = ++note.lasttc;
                 tc.type = tcType;
                 tc.filename = fileName;
                 note.tcs.Add(tc);

@@ -84,7 +84,12 @@ namespace SuperPencil.Tests
 
             NoteAPI.API_SetActiveNote(NoteAPI.API_NewNote());
             Assert.Equal(0, NoteAPI.API_GetTc(tc, tf2, null, null, font2, name, text, file, type));
+            // The drawing surface reads a reopened note's tiles back by number from 1.
+            Assert.Equal(1, NoteAPI.API_AddTc(tf, null, null, font, "simhei.ttf", "other", "", 2));
             NoteAPI.API_SetActiveNote(note);
+            Assert.Equal(1, tc);
+            Assert.True(NoteAPI.API_GetTc(tc, tf2, null, null, font2, name, text, file, type) > 0);
+            Assert.Equal("changed", text.ToString());
             NoteAPI.API_DeleteTc(tc);
             Assert.Equal(0, NoteAPI.API_GetTc(tc, tf2, null, null, font2, name, text, file, type));
         }
