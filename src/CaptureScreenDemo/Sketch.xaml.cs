@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Media.Imaging;
 
@@ -21,6 +22,17 @@ namespace CaptureScreenDemo
             RootLayout.Children.Add(new WhiteBoard(this, noteId, showType, bs, path));
             Show();
             Activate();
+        }
+
+        /// <summary>
+        /// 打开笔记和截图时气泡被藏起来了，白板关掉后放回桌面。
+        /// </summary>
+        private void Sketch_OnClosed(object sender, EventArgs e)
+        {
+            if (New_page.g_qipao != null)
+            {
+                New_page.g_qipao.Show();
+            }
         }
     }
 }
