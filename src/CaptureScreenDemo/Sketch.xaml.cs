@@ -25,14 +25,17 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 打开笔记和截图时气泡被藏起来了，白板关掉后放回桌面。
+        /// 打开笔记和截图时气泡被藏起来了，白板关掉后放回桌面；关掉是为了打开另一个白板时不放回。
         /// </summary>
         private void Sketch_OnClosed(object sender, EventArgs e)
         {
-            if (New_page.g_qipao != null)
+            Dispatcher.BeginInvoke(new Action(() =>
             {
-                New_page.g_qipao.Show();
-            }
+                if (New_page.g_qipao != null && New_page.g_skect == null)
+                {
+                    New_page.g_qipao.Show();
+                }
+            }));
         }
     }
 }
