@@ -31,7 +31,7 @@ namespace CaptureScreenDemo
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (New_page.g_qipao != null && New_page.g_skect == null)
+                if (New_page.g_qipao != null && (New_page.g_skect == null || New_page.g_skect == this))
                 {
                     New_page.g_qipao.Show();
                 }
