@@ -72,11 +72,12 @@ namespace CaptureScreenDemo
 
         /// <summary>
         /// 把 _fxpath 的图片以 _tennanme 为说明上传到用户的相册，返回 Facebook 的回复
-        /// （出错时以 {"error": 开头），由 Sharelist.Chousemesbox 判断。设置页登录时没有图片（_fxpath 为 null），不上传。
+        /// （出错时以 {"error": 开头），由 Sharelist.Chousemesbox 判断。设置页登录时没有图片（_fxpath 为 null），不上传；
+        /// 空白的新笔记没有存过，图片文件不存在，也不上传（结果框显示失败）。
         /// </summary>
         public string SharePicture()
         {
-            if (_fxpath == null)
+            if (_fxpath == null || !File.Exists(_fxpath))
             {
                 return null;
             }

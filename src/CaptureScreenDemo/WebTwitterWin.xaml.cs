@@ -109,5 +109,17 @@ namespace CaptureScreenDemo
             e.Cancel = true;
             Visibility = Visibility.Hidden;
         }
+
+        /// <summary>
+        /// 关闭白板时，它所拥有的这个窗口也随之关闭：放掉它，下次分享 Sharelist 再建一个，
+        /// 不在已关闭的窗口上 ShowDialog。
+        /// </summary>
+        private void WebTwitterWin_OnClosed(object sender, EventArgs e)
+        {
+            if (Sharelist._WebTwitterWin == this)
+            {
+                Sharelist._WebTwitterWin = null;
+            }
+        }
     }
 }
