@@ -56,6 +56,11 @@ namespace CaptureScreenDemo
             JObject json = JObject.Parse(text);
             m_accessToken = (string)json["access_token"];
             m_uid = (string)json["uid"];
+            if (m_accessToken == null)
+            {
+                // 同微博 SDK：错误回复抛出异常，窗口的后台任务就不会把 _islogin 设为 true，下次分享重新登录。
+                throw new InvalidOperationException(text);
+            }
         }
 
         /// <summary>

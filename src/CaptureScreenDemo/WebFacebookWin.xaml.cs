@@ -59,7 +59,7 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 用 code 换取 access_token；失败时 m_token 仍为 null。
+        /// 用 code 换取 access_token；失败时 m_token 仍为 null，并算作未登录，结果框的“登录”按钮会重新打开登录页。
         /// </summary>
         public void GetToken()
         {
@@ -68,6 +68,7 @@ namespace CaptureScreenDemo
                 + "&code=" + Uri.EscapeDataString(m_code);
             string text = m_http.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
             m_token = (string)JObject.Parse(text)["access_token"];
+            _islogin = m_token != null;
         }
 
         /// <summary>
