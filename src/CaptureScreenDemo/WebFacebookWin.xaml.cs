@@ -59,7 +59,7 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 用 code 换取 access_token；失败时 m_token 仍为 null。
+        /// 用 code 换取 access_token；失败时 m_token 仍为 null，并算作未登录，结果框的“登录”按钮会重新打开登录页。
         /// </summary>
         public void GetToken()
         {
@@ -68,15 +68,17 @@ namespace CaptureScreenDemo
                 + "&code=" + Uri.EscapeDataString(m_code);
             string text = m_http.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
             m_token = (string)JObject.Parse(text)["access_token"];
+            _islogin = m_token != null;
         }
 
         /// <summary>
         /// 把 _fxpath 的图片以 _tennanme 为说明上传到用户的相册，返回 Facebook 的回复
-        /// （出错时以 {"error": 开头），由 Sharelist.Chousemesbox 判断。设置页登录时没有图片（_fxpath 为 null），不上传。
+        /// （出错时以 {"error": 开头），由 Sharelist.Chousemesbox 判断。设置页登录时没有图片（_fxpath 为 null），不上传；
+        /// 空白的新笔记没有存过，图片文件不存在，也不上传（结果框显示失败）。
         /// </summary>
         public string SharePicture()
         {
-            if (_fxpath == null)
+            if (_fxpath == null || !File.Exists(_fxpath))
             {
                 return null;
             }
