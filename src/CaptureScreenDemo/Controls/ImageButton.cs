@@ -23,7 +23,9 @@ namespace CaptureScreenDemo.Controls
             // 不用按钮的主题样式：模板只有内容和一张图片
             DefaultStyleKeyProperty.OverrideMetadata(typeof(ImageButton), new FrameworkPropertyMetadata(typeof(ImageButton)));
             var grid = new FrameworkElementFactory(typeof(Grid));
-            grid.SetValue(Panel.BackgroundProperty, Brushes.Transparent);
+            // 背景取按钮的 Background（默认透明，整个按钮都能点）：白字的按钮没有图片时靠它看得见
+            BackgroundProperty.OverrideMetadata(typeof(ImageButton), new FrameworkPropertyMetadata(Brushes.Transparent));
+            grid.SetValue(Panel.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
             var content = new FrameworkElementFactory(typeof(ContentPresenter), "PART_Content");
             content.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Center);
             content.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
