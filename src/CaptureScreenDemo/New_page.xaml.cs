@@ -68,6 +68,10 @@ namespace CaptureScreenDemo
             // [1] 是显示类型（白板的模式）
             int m_Showtype = mTmpw[1];
             g_skect.ShowSketch(id, m_Showtype);
+            if (g_qipao != null)
+            {
+                g_qipao.Hide();
+            }
         }
 
         private void New_page_OnClosed(object sender, EventArgs e)
