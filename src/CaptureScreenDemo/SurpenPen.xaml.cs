@@ -109,6 +109,18 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
+        /// 工具栏被关掉（例如 Alt+F4）后不能再 Show：放掉引用，气泡下次点击时重新建一个。
+        /// </summary>
+        private void SurpenPen_OnClosed(object sender, EventArgs e)
+        {
+            m_timerClose.Stop();
+            if (New_page.g_surpenypen == this)
+            {
+                New_page.g_surpenypen = null;
+            }
+        }
+
+        /// <summary>
         /// 区域截图：工具栏先收起来，取消截图时 CaptureMenu 再把它显示出来。
         /// </summary>
         private void ImageButton1_OnClick(object sender, RoutedEventArgs e)
