@@ -189,6 +189,7 @@ namespace CaptureScreenDemo
             public string text;
             public string filename;
             public uint type;
+            public bool deleted;        // 删掉的贴图留着记录，撤销回来再保存时 API_SetTc 把它恢复
         }
 
         internal class NoteItem
@@ -411,6 +412,7 @@ namespace CaptureScreenDemo
                 NoteTc tc = note == null ? null : note.tcs.Find(t => t.index == index);
                 if (tc != null)
                 {
+                    tc.deleted = false;
                     SetTcData(tc, transformInfo, fontInfo, fontName, text);
                 }
             }
@@ -434,7 +436,7 @@ namespace CaptureScreenDemo
             {
                 NoteItem note = FindNote(g_activeid);
                 NoteTc tc = note == null ? null : note.tcs.Find(t => t.index == index);
-                if (tc == null)
+                if (tc == null || tc.deleted)
                 {
                     return 0;
                 }
@@ -453,8 +455,10 @@ namespace CaptureScreenDemo
             lock (g_notelock)
             {
                 NoteItem note = FindNote(g_activeid);
-                if (note != null && note.tcs.RemoveAll(t => t.index == index) > 0)
+                NoteTc tc = note == null ? null : note.tcs.Find(t => t.index == index);
+                if (tc != null)
                 {
+                    tc.deleted = true;
                     SaveStore();
                 }
             }

@@ -475,8 +475,14 @@ namespace PENAPIFUN
                 m_noteid = index > 0 ? index : NoteAPI.API_NewNote();
             }
             NoteAPI.API_SetActiveNote(m_noteid);
+            //先把笔记的贴图都记为删掉，再存页面上看得见的：清空、删掉或撤销掉的贴图不再读回来，撤销回来的又存上
+            for (int i = 1; i <= m_tcmax; i++)
+            {
+                NoteAPI.API_DeleteTc(i);
+            }
             foreach (MyTC tc in m_tclist)
             {
+                tc.m_isneedsave = true;
                 tc.SaveTC();
             }
             BitmapSource bmp = m_pointdraw.GetFromItem(Back);

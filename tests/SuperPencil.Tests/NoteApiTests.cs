@@ -92,6 +92,10 @@ namespace SuperPencil.Tests
             Assert.Equal("changed", text.ToString());
             NoteAPI.API_DeleteTc(tc);
             Assert.Equal(0, NoteAPI.API_GetTc(tc, tf2, null, null, font2, name, text, file, type));
+            // A deleted tile brought back by undo is saved again under its number, with its file.
+            NoteAPI.API_SetTc(tc, tf, null, null, font, "simhei.ttf", "back");
+            Assert.True(NoteAPI.API_GetTc(tc, tf2, null, null, font2, name, text, file, type) > 0);
+            Assert.Equal("/tmp/a.png", file.ToString());
         }
 
         [Fact]
