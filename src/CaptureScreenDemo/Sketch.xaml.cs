@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media.Imaging;
 
@@ -25,13 +26,32 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 打开笔记和截图时气泡被藏起来了，白板关掉后放回桌面。
+        /// 打开别的笔记、新建或截图时白板被直接关掉，先把这一页存好（没改过就什么也不存）。
+        /// </summary>
+        private void Sketch_OnClosing(object sender, CancelEventArgs e)
+        {
+            foreach (UIElement ui in RootLayout.Children)
+            {
+                WhiteBoard whi = ui as WhiteBoard;
+                if (whi != null)
+                {
+                    whi.SaveData(false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 打开笔记和截图时气泡被藏起来了，白板关掉后放回桌面；钉便签时停用的桌面便签也恢复。
         /// </summary>
         private void Sketch_OnClosed(object sender, EventArgs e)
         {
             if (New_page.g_qipao != null)
             {
                 New_page.g_qipao.Show();
+            }
+            if (New_page.g_showdesk != null)
+            {
+                New_page.g_showdesk.showdesky.IsEnabled = true;
             }
         }
     }
