@@ -81,13 +81,16 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 按当前个数重新读图片（笔记改过后图片也跟着变）。
+        /// 按当前个数重新读图片（笔记改过后图片也跟着变）；个数改大时，存着的、先前放不下的便签也放回来。
         /// </summary>
         public void FindListSoure()
         {
             int[] ids = m_idList.ToArray();
             m_idList.Clear();
             m_ImagesoureList.Clear();
+            int[] tmpids = new int[Math.Max(g_ShowWinmun, ids.Length)];
+            NoteAPI.RendShowdeskId(tmpids);
+            findlistid(tmpids);
             findlistid(ids);
         }
 
