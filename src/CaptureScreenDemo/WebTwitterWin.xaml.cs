@@ -42,7 +42,16 @@ namespace CaptureScreenDemo
             };
             m_twitter = new TwitterContext(m_auth);
 
-            m_auth.BeginAuthorization(m_CallbackUrl);
+            try
+            {
+                m_auth.BeginAuthorization(m_CallbackUrl);
+            }
+            catch (Exception)
+            {
+                // 连不上 Twitter：关掉登录框，显示分享失败
+                Visibility = Visibility.Hidden;
+                myShowMessageBox(false);
+            }
         }
 
         /// <summary>
