@@ -30,6 +30,8 @@ namespace PENAPIFUN
         private myDrawLine m_drawline;
         private WriteableBitmap m_draimg;
         private List<MyRDItem> m_RDList = new List<MyRDItem>();     //笔画和贴图共用的撤销记录
+        private Dictionary<MyRDItem, Int32Rect> m_rdrect = new Dictionary<MyRDItem, Int32Rect>(); //笔画的撤销记录只存改动的那块，这里是它的位置
+        private byte[] m_beforebuf;                                 //画这一笔之前的笔画层
         private List<MyTC> m_tclist = new List<MyTC>();
         private MyTC m_activetc = null;
         private int m_tcmax = 0;                                    //本笔记贴图序号的上限，存在 info[5]
@@ -218,8 +220,12 @@ namespace PENAPIFUN
                 m_activetc.UnActive();
                 m_activetc = null;
             }
-            //记下画这一笔之前的页面
-            m_RDList.Add(new MyRDItem(null, GetLineCopy(), null, 0));
+            //记下画这一笔之前的笔画层，松笔时只留下这一笔改动的那块
+            if (m_beforebuf == null)
+            {
+                m_beforebuf = new byte[m_draimg.BackBufferStride * m_h];
+            }
+            System.Runtime.InteropServices.Marshal.Copy(m_draimg.BackBuffer, m_beforebuf, 0, m_beforebuf.Length);
             SetUndoEnabled(true);
             m_isneedsave = true;
             m_isdown = true;
@@ -245,6 +251,21 @@ namespace PENAPIFUN
         {
             m_isdown = false;
             m_pointdraw.ClearData(false);
+            Int32Rect rc = m_drawline.GetLineRect();
+            if (!rc.IsEmpty)
+            {
+                int stride = rc.Width * 4;
+                byte[] px = new byte[stride * rc.Height];
+                for (int y = 0; y < rc.Height; y++)
+                {
+                    Buffer.BlockCopy(m_beforebuf, (rc.Y + y) * m_draimg.BackBufferStride + rc.X * 4, px, y * stride, stride);
+                }
+                BitmapSource before = BitmapSource.Create(rc.Width, rc.Height, m_draimg.DpiX, m_draimg.DpiY, PixelFormats.Bgra32, null, px, stride);
+                before.Freeze();
+                MyRDItem rd = new MyRDItem(null, before, null, 0);
+                m_RDList.Add(rd);
+                m_rdrect[rd] = rc;
+            }
         }
 
         private void Back_MouseDown(object sender, MouseButtonEventArgs e)
@@ -410,6 +431,15 @@ namespace PENAPIFUN
                     //撤销后的位置也要存进笔记
                     rd.m_tc.m_isneedsave = true;
                 }
+                else if (m_rdrect.ContainsKey(rd))
+                {
+                    //一笔的撤销：把那一块写回去
+                    Int32Rect rc = m_rdrect[rd];
+                    m_rdrect.Remove(rd);
+                    byte[] px = new byte[rc.Width * 4 * rc.Height];
+                    rd.m_BackBrush.CopyPixels(px, rc.Width * 4, 0);
+                    m_draimg.WritePixels(new Int32Rect(0, 0, rc.Width, rc.Height), px, rc.Width * 4, rc.X, rc.Y);
+                }
                 else if (rd.m_BackBrush != null)
                 {
                     SetLineImg(rd.m_BackBrush);
@@ -530,6 +560,8 @@ namespace PENAPIFUN
                 PenUp();
             }
             m_RDList.Clear();
+            m_rdrect.Clear();
+            m_beforebuf = null;
             m_tclist.Clear();
             m_activetc = null;
             tcgrid.Children.Clear();

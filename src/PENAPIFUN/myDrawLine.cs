@@ -15,6 +15,7 @@ namespace PENAPIFUN
         private bool m_isnewline = true;
         private double m_oldx, m_oldy, m_oldyali;
         private int[] m_rect = new int[4];
+        private int[] m_linerect = new int[4];   //这一笔改动的左、上、右、下
 
         public myDrawLine(WriteableBitmap draimg)
         {
@@ -32,6 +33,18 @@ namespace PENAPIFUN
         public void NewLine()
         {
             m_isnewline = true;
+            m_linerect[0] = m_linerect[1] = int.MaxValue;
+            m_linerect[2] = m_linerect[3] = 0;
+        }
+
+        //这一笔改动的范围，撤销时只记这一块
+        public Int32Rect GetLineRect()
+        {
+            if (m_linerect[2] <= m_linerect[0] || m_linerect[3] <= m_linerect[1])
+            {
+                return Int32Rect.Empty;
+            }
+            return new Int32Rect(m_linerect[0], m_linerect[1], m_linerect[2] - m_linerect[0], m_linerect[3] - m_linerect[1]);
         }
 
         //x、y 是图片的像素坐标
@@ -54,6 +67,10 @@ namespace PENAPIFUN
             if (m_rect[2] > m_rect[0] && m_rect[3] > m_rect[1])
             {
                 m_draimg.AddDirtyRect(new Int32Rect(m_rect[0], m_rect[1], m_rect[2] - m_rect[0], m_rect[3] - m_rect[1]));
+                m_linerect[0] = System.Math.Min(m_linerect[0], m_rect[0]);
+                m_linerect[1] = System.Math.Min(m_linerect[1], m_rect[1]);
+                m_linerect[2] = System.Math.Max(m_linerect[2], m_rect[2]);
+                m_linerect[3] = System.Math.Max(m_linerect[3], m_rect[3]);
             }
             m_draimg.Unlock();
             m_oldx = x;
