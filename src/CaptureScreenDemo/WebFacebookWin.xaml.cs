@@ -66,8 +66,15 @@ namespace CaptureScreenDemo
             string url = ConfigurationManager.AppSettings["FBAccessTokenUrl"] + "?client_id=" + m_ClientId
                 + "&redirect_uri=" + Uri.EscapeDataString(m_CallbackUrl) + "&client_secret=" + m_appSecret
                 + "&code=" + Uri.EscapeDataString(m_code);
-            string text = m_http.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
-            m_token = (string)JObject.Parse(text)["access_token"];
+            try
+            {
+                string text = m_http.GetAsync(url).Result.Content.ReadAsStringAsync().Result;
+                m_token = (string)JObject.Parse(text)["access_token"];
+            }
+            catch (Exception)
+            {
+                m_token = null;//连不上或回复不是 JSON
+            }
             _islogin = m_token != null;
         }
 
@@ -86,8 +93,15 @@ namespace CaptureScreenDemo
             content.Add(new StringContent(m_token), "access_token");
             content.Add(new StringContent(_tennanme), "caption");
             content.Add(new ByteArrayContent(File.ReadAllBytes(_fxpath)), "source", Path.GetFileName(_fxpath));
-            return m_http.PostAsync(ConfigurationManager.AppSettings["FBApiUrl"] + "me/photos", content).Result
-                .Content.ReadAsStringAsync().Result;
+            try
+            {
+                return m_http.PostAsync(ConfigurationManager.AppSettings["FBApiUrl"] + "me/photos", content).Result
+                    .Content.ReadAsStringAsync().Result;
+            }
+            catch (Exception)
+            {
+                return null;//连不上：结果框显示失败
+            }
         }
 
         /// <summary>

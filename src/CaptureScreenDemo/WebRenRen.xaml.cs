@@ -56,9 +56,16 @@ namespace CaptureScreenDemo
                     {"redirect_uri", m_CallbackUrl},
                     {"code", code}
                 });
-                string text = m_http.PostAsync(ConfigurationManager.AppSettings["RRAccessTokenUrl"], form).Result
-                    .Content.ReadAsStringAsync().Result;
-                m_token = (string)JObject.Parse(text)["access_token"];
+                try
+                {
+                    string text = m_http.PostAsync(ConfigurationManager.AppSettings["RRAccessTokenUrl"], form).Result
+                        .Content.ReadAsStringAsync().Result;
+                    m_token = (string)JObject.Parse(text)["access_token"];
+                }
+                catch (Exception)
+                {
+                    m_token = null;//连不上或回复不是 JSON：算作未登录
+                }
                 _islogin = m_token != null;
                 Visibility = Visibility.Hidden;
             }
@@ -73,8 +80,15 @@ namespace CaptureScreenDemo
             content.Add(new StringContent(m_token), "access_token");
             content.Add(new StringContent(tennanme), "description");
             content.Add(new ByteArrayContent(File.ReadAllBytes(fxpath)), "file", Path.GetFileName(fxpath));
-            return m_http.PostAsync(ConfigurationManager.AppSettings["RRApiUrl"] + "photo/upload", content).Result
-                .Content.ReadAsStringAsync().Result;
+            try
+            {
+                return m_http.PostAsync(ConfigurationManager.AppSettings["RRApiUrl"] + "photo/upload", content).Result
+                    .Content.ReadAsStringAsync().Result;
+            }
+            catch (Exception)
+            {
+                return null;//连不上：结果框显示失败
+            }
         }
 
         /// <summary>
