@@ -38,24 +38,13 @@ namespace CaptureScreenDemo
             ShowToWin.g_ShowWinmun = g + 1;
             if (NoteAPI.API_getListZt() == 1)
             {
+                // 启动时还没有便签窗口；ShowToWin 自己读回保存的便签
                 ShowToWin.g_showmode = 1;
-                int[] bh = new int[ShowToWin.g_ShowWinmun];
-                bool flag = NoteAPI.RendShowdeskId(bh);
-                if (flag == true)
+                New_page.g_showdesk = new ShowToWin(new int[0]);
+                New_page.g_showdesk.Owner = g_winhide;
+                if (ShowToWin.m_ImagesoureList.Count > 0)
                 {
-                    if (New_page.g_showdesk == null)
-                    {
-                        New_page.g_showdesk = new ShowToWin(bh);
-                    }
-                    else
-                    {
-                        New_page.g_showdesk.findlistid(bh);
-                    }
-                    New_page.g_showdesk.Owner = g_winhide;
-                    if (ShowToWin.m_ImagesoureList.Count > 0)
-                    {
-                        New_page.g_showdesk.Show();
-                    }
+                    New_page.g_showdesk.Show();
                 }
             }
 
