@@ -215,6 +215,7 @@ namespace CaptureScreenDemo
                 else
                 {
                     g_fristapp = 1;
+                    NoteAPI.API_WriteIniData("SurperPencil", "frist", "1", bif ? szcPath + "fristyindao.ini" : szcPath + "\\fristyindao.ini");
                 }
             }
             else
@@ -235,6 +236,7 @@ namespace CaptureScreenDemo
                 else
                 {
                     g_fristapp = 1;
+                    NoteAPI.API_WriteIniData("SurperPencil", "frist", "1", g_gcpath + "fristyindao.ini");
                 }
             }
 
@@ -421,6 +423,12 @@ namespace CaptureScreenDemo
             // invisible.
             m_h.Show();
             m_h.Hide();
+
+            // 第一次启动时打开用户引导（frist 已在上面写好，以后不再打开）
+            if (g_fristapp == 1)
+            {
+                new Guide().Show();
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 
@@ -82,6 +83,14 @@ namespace CaptureScreenDemo
                 Left = Math.Max(wa.Left, Math.Min(Left, right));
                 Top = Math.Max(wa.Top, Math.Min(Top, bottom));
             }
+        }
+
+        /// <summary>
+        /// 气泡在程序运行时一直都在，Alt+F4 关不掉它；程序退出时 WPF 不理会这里的取消，气泡随程序关掉。
+        /// </summary>
+        private void WinBubble_OnClosing(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
         }
 
         /// <summary>

@@ -124,6 +124,11 @@ namespace CaptureScreenDemo
 
                 image = bmp;
             }
+            if (New_page.g_skect != null)
+            {
+                New_page.g_skect.Close();
+                New_page.g_skect = null;
+            }
             New_page.g_skect = new Sketch();
             var myaaa = new StringBuilder(260);
             NoteAPI.API_GetPicSavePath(myaaa);

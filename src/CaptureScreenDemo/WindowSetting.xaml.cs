@@ -2232,6 +2232,12 @@ namespace CaptureScreenDemo
                 New_page.g_surpenypen.m_timerClose.Start();
             }
 
+            // 从桌面便签的菜单打开设置时气泡被藏起来了，设置关掉后放回桌面
+            if (New_page.g_qipao != null)
+            {
+                New_page.g_qipao.Show();
+            }
+
             WACOMDLL.api_setTicks(10);
             NoteAPI.FlushMemory();
         }
