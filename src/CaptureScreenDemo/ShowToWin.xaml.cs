@@ -81,17 +81,16 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 按当前个数重新读图片（笔记改过后图片也跟着变）；个数改大时，存着的、先前放不下的便签也放回来。
+        /// 按当前个数从存着的 id 重新读图片（笔记改过后图片也跟着变）：个数改小时留下最新的几个，
+        /// 改大时存着的、先前放不下的便签也放回来。钉住的便签每次变动都存过，所以存着的 id 从最新的排起。
         /// </summary>
         public void FindListSoure()
         {
-            int[] ids = m_idList.ToArray();
             m_idList.Clear();
             m_ImagesoureList.Clear();
-            int[] tmpids = new int[Math.Max(g_ShowWinmun, ids.Length)];
+            int[] tmpids = new int[g_ShowWinmun];
             NoteAPI.RendShowdeskId(tmpids);
             findlistid(tmpids);
-            findlistid(ids);
         }
 
         public bool Findidcz(int noteId)

@@ -2322,6 +2322,8 @@ namespace CaptureScreenDemo
             {
                 _WinAbout = new WindowSettingAbout();
                 _WinAbout.Owner = this;
+                // 自己的关闭按钮只是隐藏；Alt+F4 关掉后下次点击重新建一个
+                _WinAbout.Closed += (s, a) => _WinAbout = null;
             }
             _WinAbout.Show();
         }
