@@ -82,11 +82,14 @@ namespace CaptureScreenDemo
             content.Add(new ByteArrayContent(File.ReadAllBytes(fxpath)), "file", Path.GetFileName(fxpath));
             try
             {
-                return m_http.PostAsync(ConfigurationManager.AppSettings["RRApiUrl"] + "photo/upload", content).Result
+                string text = m_http.PostAsync(ConfigurationManager.AppSettings["RRApiUrl"] + "photo/upload", content).Result
                     .Content.ReadAsStringAsync().Result;
+                _islogin = !text.StartsWith("{\"error\"");//上传失败：算作未登录，结果框的“登录”重新打开登录页
+                return text;
             }
             catch (Exception)
             {
+                _islogin = false;
                 return null;//连不上：结果框显示失败
             }
         }
