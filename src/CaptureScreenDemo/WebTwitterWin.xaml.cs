@@ -62,7 +62,17 @@ namespace CaptureScreenDemo
         {
             if (e.Uri.Query.Contains("oauth_verifier="))
             {
-                m_auth.CompleteAuthorization(e.Uri);
+                try
+                {
+                    m_auth.CompleteAuthorization(e.Uri);
+                }
+                catch (Exception)
+                {
+                    // 连不上 Twitter：关掉登录框，显示分享失败
+                    Visibility = Visibility.Hidden;
+                    myShowMessageBox(false);
+                    return;
+                }
                 _islogin = m_auth.IsAuthorized;
                 Visibility = Visibility.Hidden;
                 if (_islogin)
@@ -79,7 +89,16 @@ namespace CaptureScreenDemo
         {
             if (!_islogin)
             {
-                m_auth.BeginAuthorization(m_CallbackUrl);
+                try
+                {
+                    m_auth.BeginAuthorization(m_CallbackUrl);
+                }
+                catch (Exception)
+                {
+                    // 连不上 Twitter：不打开登录框，显示分享失败
+                    myShowMessageBox(false);
+                    return;
+                }
                 ShowDialog();
             }
             else if (_fxpath != null)
@@ -88,8 +107,16 @@ namespace CaptureScreenDemo
                 string tennanme = _tennanme;
                 Task.Factory.StartNew(() =>
                 {
-                    Media media = m_twitter.UploadMedia(File.ReadAllBytes(fxpath), "image/png", "tweet_image");
-                    Status tweet = media == null ? null : m_twitter.Tweet(tennanme, media.MediaID);
+                    Status tweet = null;
+                    try
+                    {
+                        Media media = m_twitter.UploadMedia(File.ReadAllBytes(fxpath), "image/png", "tweet_image");
+                        tweet = media == null ? null : m_twitter.Tweet(tennanme, media.MediaID);
+                    }
+                    catch (Exception)
+                    {
+                        tweet = null;// 连不上 Twitter：在界面线程上显示分享失败
+                    }
                     Dispatcher.Invoke(() => myShowMessageBox(tweet != null));
                 });
             }
