@@ -1101,8 +1101,8 @@ namespace PENAPIFUN
                 item6_1.Visibility = Visibility.Hidden;
                 var matrix = ((MatrixTransform) frame.RenderTransform).Matrix;
 
-                // Rotation is about the frame origin, and m_angle follows it in [0, 360) so that
-                // saved data matches.
+                // Rotation is about the frame centre (RenderTransformOrigin), and m_angle follows it
+                // in [0, 360) so that saved data matches.
                 matrix.RotateAt(e.DeltaManipulation.Rotation, 0, 0);
                 var rot = e.DeltaManipulation.Rotation;
                 var itemManipulation = e.DeltaManipulation;
