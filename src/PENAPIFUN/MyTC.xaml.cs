@@ -705,8 +705,6 @@ namespace PENAPIFUN
                     frame.Width = m_dw;
                     frame.Height = m_dh;
 
-                    m_canundo = true;
-
                 }
                 else
                 {
