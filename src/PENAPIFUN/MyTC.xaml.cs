@@ -503,6 +503,7 @@ namespace PENAPIFUN
             {
                 NewTC(gd, dtfInfo, nFont3, fontname.ToString(),  
                     textcontent.ToString(), filename.ToString(),nType[0]);
+                m_isneedsave = false;   //从笔记读回来的贴图不算改动
 
             }
         }
