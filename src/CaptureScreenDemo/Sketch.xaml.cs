@@ -26,7 +26,8 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 打开别的笔记、新建或截图时白板被直接关掉，先把这一页存好（没改过就什么也不存）。
+        /// 打开别的笔记、新建或截图时白板被直接关掉，先把这一页存好（没改过就什么也不存）；
+        /// 不管怎么关，存完都放掉页面的各层缓冲，并退掉系统设置的订阅，关掉的白板不再占着内存。
         /// </summary>
         private void Sketch_OnClosing(object sender, CancelEventArgs e)
         {
@@ -36,6 +37,8 @@ namespace CaptureScreenDemo
                 if (whi != null)
                 {
                     whi.SaveData(false);
+                    whi.m_project.CloseProject();
+                    Microsoft.Win32.SystemEvents.UserPreferenceChanged -= whi.UserPreferenceChanged;
                 }
             }
         }
