@@ -495,7 +495,7 @@ namespace PENAPIFUN
             {
                 return null;
             }
-            if (showDialog && MessageBox.Show("Save the current note?", "SuperPencil", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+            if (showDialog && MessageBox.Show(App.GetString("PSketchsave"), "SuperPencil", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
             {
                 return null;
             }
