@@ -503,6 +503,7 @@ namespace PENAPIFUN
             {
                 NewTC(gd, dtfInfo, nFont3, fontname.ToString(),  
                     textcontent.ToString(), filename.ToString(),nType[0]);
+                m_isneedsave = false;   //从笔记读回来的贴图不算改动
 
             }
         }
@@ -704,8 +705,6 @@ namespace PENAPIFUN
 
                     frame.Width = m_dw;
                     frame.Height = m_dh;
-
-                    m_canundo = true;
 
                 }
                 else
@@ -1101,8 +1100,8 @@ namespace PENAPIFUN
                 item6_1.Visibility = Visibility.Hidden;
                 var matrix = ((MatrixTransform) frame.RenderTransform).Matrix;
 
-                // Rotation is about the frame origin, and m_angle follows it in [0, 360) so that
-                // saved data matches.
+                // Rotation is about the frame centre (RenderTransformOrigin), and m_angle follows it
+                // in [0, 360) so that saved data matches.
                 matrix.RotateAt(e.DeltaManipulation.Rotation, 0, 0);
                 var rot = e.DeltaManipulation.Rotation;
                 var itemManipulation = e.DeltaManipulation;
