@@ -115,7 +115,7 @@ namespace CaptureScreenDemo
                     }
                     catch (Exception)
                     {
-                        tweet = null;// 连不上 Twitter：在界面线程上显示分享失败
+                        // 连不上 Twitter：tweet 还是 null，在界面线程上显示分享失败
                     }
                     Dispatcher.Invoke(() => myShowMessageBox(tweet != null));
                 });
