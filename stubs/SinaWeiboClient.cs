@@ -64,9 +64,10 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 以 multipart/form-data 发到 XLApiUrl + api；FileInfo 的值作为文件上传，其余作为文本。
+        /// 以 multipart/form-data 发到 XLApiUrl + api；FileInfo 的值作为文件上传，其余作为文本；
+        /// 读文件或发送出错都落在返回的任务里。
         /// </summary>
-        public Task<HttpResponseMessage> HttpPostAsync(string api, Dictionary<string, object> parameters)
+        public async Task<HttpResponseMessage> HttpPostAsync(string api, Dictionary<string, object> parameters)
         {
             var content = new MultipartFormDataContent();
             content.Add(new StringContent(m_accessToken ?? ""), "access_token");
@@ -82,7 +83,7 @@ namespace CaptureScreenDemo
                     content.Add(new StringContent(Convert.ToString(item.Value)), item.Key);
                 }
             }
-            return m_http.PostAsync(ConfigurationManager.AppSettings["XLApiUrl"] + api, content);
+            return await m_http.PostAsync(ConfigurationManager.AppSettings["XLApiUrl"] + api, content);
         }
 
         /// <summary>

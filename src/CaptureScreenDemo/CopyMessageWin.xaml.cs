@@ -85,9 +85,11 @@ namespace CaptureScreenDemo
         {
             this.Close();
             // Stopping prevents a second Tick; the field is then nulled, which Window_Loaded
-            // checks before starting.
+            // checks before starting. The closed notice leaves the system preference event.
             m_timer.Stop();
             m_timer = null;
+            Microsoft.Win32.SystemEvents.UserPreferenceChanged
+                -= new Microsoft.Win32.UserPreferenceChangedEventHandler(UserPreferenceChanged);
 
         }
 

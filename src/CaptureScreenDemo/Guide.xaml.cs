@@ -476,7 +476,10 @@ namespace CaptureScreenDemo
         
         private void Guide_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();    //窗口全屏状态，需要对拖动窗口做相应的修改
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                DragMove();    //窗口全屏状态，需要对拖动窗口做相应的修改
+            }
         }
 
         private void Window_Closed(object sender, EventArgs e)

@@ -116,9 +116,11 @@ namespace CaptureScreenDemo
 
         private void SharingSettings_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            // DragMove needs the left button to be down; the handler calls it for any mouse
-            // button.
-            this.DragMove();
+            // DragMove needs the left button to be down, so other buttons are ignored.
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                this.DragMove();
+            }
         }
     }
 }

@@ -55,10 +55,19 @@ namespace CaptureScreenDemo
                 int isshare = Sharelist.g_isshare;
 
                 // The token exchange runs off the UI thread so navigation is not blocked;
-                // Sharemypic only runs after the token has been obtained.
+                // Sharemypic only runs after the token has been obtained. A failed exchange
+                // shows the failure notice on the UI thread.
                 Task.Factory.StartNew(() =>
                 {
-                    m_sina.GetAccessTokenByCode(code);
+                    try
+                    {
+                        m_sina.GetAccessTokenByCode(code);
+                    }
+                    catch (Exception)
+                    {
+                        Dispatcher.Invoke(() => myShowMessageBox(false));
+                        return;
+                    }
                     _islogin = true;
                     // Sharing starts automatically only when the share list flag equals 1;
                     // otherwise the window just logs in.
@@ -94,12 +103,11 @@ namespace CaptureScreenDemo
         }
         /// <summary>
         /// Runs as a continuation on a worker thread, so the result dialog is marshalled back
-        /// through the Dispatcher. task.Result rethrows if the post faulted.
+        /// through the Dispatcher. A post that faulted or was cancelled counts as a failure.
         /// </summary>
         private void StatusPosted(Task<HttpResponseMessage> task)
         {
-            HttpResponseMessage result = task.Result;
-            if (result.IsSuccessStatusCode)
+            if (task.Status == TaskStatus.RanToCompletion && task.Result.IsSuccessStatusCode)
             {
                 Dispatcher.Invoke(() => myShowMessageBox(true));
             }

@@ -232,8 +232,11 @@ namespace CaptureScreenDemo
 
             String color1 = NoteAPI.API_ReadIniData("NoteWrite", "colormun1", "", App.g_gcpath + "color.ini");
             // An absent key reads back as an empty string, and that slot keeps its "add" image
-            // (bt3/bt2/bt1). Each loaded slot adds to both m_zdyNum and clikcount, so later picks
-            // continue after the loaded ones. A non-numeric value makes UInt32.Parse throw.
+            // (bt3/bt2/bt1). Each loaded slot adds to both m_zdyNum and clikcount, counted afresh
+            // on each load, so later picks continue after the loaded ones. A non-numeric value
+            // makes UInt32.Parse throw.
+            m_zdyNum = 0;
+            clikcount = 0;
             if (color1 != string.Empty)
             {
 
@@ -1232,13 +1235,8 @@ namespace CaptureScreenDemo
                 }
                 ShowSelectPenColor(m_pencolor, 1);
             }
-            else 
-            {
-                // Any result other than OK takes back one count, and the current pen colour is
-                // re-applied below.
-                m_zdyNum -= 1;
-            }
 
+            // Whether or not a colour was picked, the current pen colour is re-applied.
             m_project.SetPenColor(m_pencolor);
 
         }
@@ -1887,6 +1885,7 @@ namespace CaptureScreenDemo
 			double xsizeb = Screen.PrimaryScreen.Bounds.Height;
 			if (xsizeb > xsizea) {
 				xsizea = xsizeb;
+				GetScreenWith = GetScreenHigh;
 			}
 			double xsize = xsizea / GetScreenWith;
 			return xsize;

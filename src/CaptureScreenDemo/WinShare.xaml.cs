@@ -55,7 +55,10 @@ namespace CaptureScreenDemo
 
         private void WinShare_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                DragMove();
+            }
         }
 
         /// <summary>

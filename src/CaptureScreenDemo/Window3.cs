@@ -190,6 +190,7 @@ namespace CaptureScreenDemo
             System.Drawing.Bitmap bitmap1;
             bitmap1 = NoteAPI.WpfBitmapSourceToBitmap(image);
             bitmap1.Save(ssssss + "\\" + photoname + ".png", System.Drawing.Imaging.ImageFormat.Png);
+            bitmap1.Dispose();
             Clipboard.SetImage(image);
             New_page.g_skect.ShowSketch(0, 2, image, null);
 
@@ -213,6 +214,7 @@ namespace CaptureScreenDemo
         {
             if (m_timercapture != null)
             {
+                m_timercapture.Stop();
                 m_timercapture = null;
             }
         }

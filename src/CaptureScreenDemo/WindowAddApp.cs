@@ -115,7 +115,10 @@ namespace CaptureScreenDemo
         {
             e.GetPosition(this);
             var m_translateFactor = NoteAPI.returnScreenXSN();
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+            {
+                this.DragMove();
+            }
         }
 
         private void addAppclose_Click(object sender, RoutedEventArgs e)

@@ -796,8 +796,8 @@ namespace CaptureScreenDemo
 
         /// <summary>
         /// Switches tabs. Each tab button's NormalImage is reset to its PushImage, and the selected
-        /// one takes its HoverImage as its resting look. Index 1..4 also becomes m_usebottomnum;
-        /// any other index only changes the visible page.
+        /// one takes its HoverImage as its resting look. Index 1..4 also becomes m_usebottomnum
+        /// and m_sIndex; any other index only changes the visible page.
         /// </summary>
         public void showButtonSelect(int index)
         {
@@ -868,6 +868,7 @@ namespace CaptureScreenDemo
             else
             {
             }
+            m_sIndex = m_usebottomnum;
             // Tab index and page id share the same numbering, so the page for index n is shown.
             showCanvasVisible(index);
         }
@@ -1670,6 +1671,7 @@ namespace CaptureScreenDemo
                         {
                             mintime = md.xgsj;
                             minid = md.id;
+                            minpath = md.path;
                             mintpath = md.path;
                         }
                         else
@@ -2476,9 +2478,9 @@ namespace CaptureScreenDemo
             {
                 Sharelist._WebXinlangWin.LogoutXinlang();
             }
-            // The mark is hidden only when the service window reports it is logged out after the
-            // logout call.
-            if (Sharelist._WebXinlangWin._islogin == false)
+            // The mark is hidden when the service window reports it is logged out after the
+            // logout call, or was never made.
+            if (Sharelist._WebXinlangWin == null || Sharelist._WebXinlangWin._islogin == false)
             {
                 ChouseHiddenAndVisible(1);
             }
@@ -2497,7 +2499,7 @@ namespace CaptureScreenDemo
             {
                 Sharelist._WebRenRen.logoutrenren();
             }
-            if (Sharelist._WebRenRen._islogin == false)
+            if (Sharelist._WebRenRen == null || Sharelist._WebRenRen._islogin == false)
             {
                 ChouseHiddenAndVisible(3);
             }
@@ -2516,7 +2518,7 @@ namespace CaptureScreenDemo
             {
                 Sharelist._WedFacebookWin.logoutfacebook();
             }
-            if (Sharelist._WedFacebookWin._islogin == false)
+            if (Sharelist._WedFacebookWin == null || Sharelist._WedFacebookWin._islogin == false)
             {
                 ChouseHiddenAndVisible(5);
             }
@@ -2536,7 +2538,7 @@ namespace CaptureScreenDemo
             {
                 Sharelist._WebTwitterWin.logouttwitter();
             }
-            if (Sharelist._WebTwitterWin._islogin == false)
+            if (Sharelist._WebTwitterWin == null || Sharelist._WebTwitterWin._islogin == false)
             {
                 ChouseHiddenAndVisible(7);
             }

@@ -313,7 +313,7 @@ namespace CaptureScreenDemo
         }
         /// <summary>
         /// Treats a null or empty response as failure. It also fails when the text before the first
-        /// ':' contains "error". Anything else counts as success.
+        /// ':' (the whole text when there is none) contains "error". Anything else counts as success.
         /// </summary>
         public static void Chousemesbox(string response)
         {
@@ -323,7 +323,7 @@ namespace CaptureScreenDemo
                 return;
             }
             int n = response.IndexOf(":");
-            string subs = response.Substring(0, n);
+            string subs = n < 0 ? response : response.Substring(0, n);
             if (subs.Contains("error"))
             {
                 myShowMessageBox(false);
@@ -578,11 +578,15 @@ namespace CaptureScreenDemo
                     {
                         New_page.g_skect.pingimage.Visibility = Visibility.Visible;
                         Panel.SetZIndex(New_page.g_skect.imagebord, 10);
-                        // m_timerping exists only when the two-argument constructor was used and
-                        // the control has not been unloaded. Otherwise the image is shown but
-                        // never animated.
-                        if (m_timerping != null)
-                            m_timerping.Start();
+                        // m_timerping is made by the two-argument constructor; after an unload,
+                        // or with the default constructor, a new one is made here.
+                        if (m_timerping == null)
+                        {
+                            m_timerping = new DispatcherTimer();
+                            m_timerping.Interval = TimeSpan.FromMilliseconds(20);
+                            m_timerping.Tick += PinDeskDH;
+                        }
+                        m_timerping.Start();
                         // Input to both windows is disabled while the animation runs. PinDeskDH
                         // enables it again on the last tick.
                         New_page.g_whit.IsEnabled = false;
@@ -691,7 +695,7 @@ namespace CaptureScreenDemo
                 }
                 New_page.g_showdesk.showdesky.IsEnabled = false;
                 ShowToWin.WriteShowdeskId();
-                m_timerping.Stop();
+                ((DispatcherTimer)sender).Stop();
                 New_page.g_whit.IsEnabled = true;
                 New_page.g_skect.IsEnabled = true;
                 if (New_page.g_showdesk.Owner != SurpenHide.g_winhide)
@@ -888,7 +892,8 @@ namespace CaptureScreenDemo
 
         /// <summary>
         /// Refreshes the desktop window's images if this note was shown as pinned. The timer is
-        /// dropped, so a reloaded control will not animate the pin.
+        /// dropped (a running one still stops itself on its last tick, and the next pin makes a
+        /// new one), and the control leaves the system preference event.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -898,6 +903,7 @@ namespace CaptureScreenDemo
                 New_page.g_showdesk.FindListSoure();
             }
             m_timerping = null;
+            SystemEvents.UserPreferenceChanged -= UserPreferenceChanged;
         }
 
         private void shareFB_OnClick(object sender, RoutedEventArgs e)

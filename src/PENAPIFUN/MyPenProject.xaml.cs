@@ -128,8 +128,7 @@ namespace PENAPIFUN
         }
 
         /// <summary>
-        /// 贴图在 Loaded 里记下的第一份撤销快照用的是 fileaddress，读出来的贴图那时还没有设过，
-        /// 所以在它之后把快照的图片地址改成这个贴图自己的文件。
+        /// 贴图在 Loaded 里记下的第一份撤销快照，图片地址是这个贴图自己的文件。
         /// </summary>
         private void SetTCFile(MyTC tc, int index)
         {
@@ -387,7 +386,7 @@ namespace PENAPIFUN
 
         public void AddFileTC1(string imagePath)
         {
-            //贴图用缓存目录里的副本：MyTC 撤销时会把图片写回 fileaddress，不能写到用户自己的文件
+            //贴图用缓存目录里的副本：MyTC 撤销时会把图片写回贴图自己的文件，不能写到用户自己的文件
             Directory.CreateDirectory(App.g_gcpath);
             string tcfile = App.g_gcpath + "tc" + DateTime.Now.Ticks + Path.GetExtension(imagePath);
             File.Copy(imagePath, tcfile);

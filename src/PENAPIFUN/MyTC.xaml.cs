@@ -74,7 +74,7 @@ namespace PENAPIFUN
         {
             var mr = new MyRDItemTC();
             mr.m_dITTansformInfo = new double[20];
-            mr.m_imgaddress = MyPenProject.fileaddress;
+            mr.m_imgaddress = m_fileName;
 
             var sizttt = SystemParameters.WorkArea; //获取主工作区屏幕大小
             double scrWidth = sizttt.Width / 2;
@@ -913,20 +913,20 @@ namespace PENAPIFUN
                     // applied to the matrix below.
                     fDeg = getangle(pfk.X - mouseDownCent.X,pfk.Y - mouseDownCent.Y) - mouseDownAngle;
                     fDel = m_angle - fDeg;
-                    m_angle = fDeg;
 
                     // Each check stops a rotation step in the direction that would push a corner
-                    // further outside the parent, while still allowing rotation back inside.
+                    // further outside the parent, while still allowing rotation back inside. A
+                    // stopped step leaves m_angle as the matrix shows it.
                     if (point1.X < haibyond|| point4.X > fk.ActualWidth- haibyond||point4.X < haibyond || point1.X > fk.ActualWidth- haibyond)
                     {
-                        if (m_angle<0)
+                        if (fDeg<0)
                         {
                             return;
                         }
                     }
                     if (point3.X < haibyond || point2.X > fk.ActualWidth- haibyond||point2.X < haibyond || point3.X > fk.ActualWidth- haibyond)
                     {
-                        if (m_angle>0)
+                        if (fDeg>0)
                         {
                             return;
                         }
@@ -934,7 +934,7 @@ namespace PENAPIFUN
                     }
                     if (point1.Y < haibyond || point4.Y > fk.ActualHeight- haibyond|| point1.Y > fk.ActualHeight- haibyond || point4.Y < haibyond)
                     {
-                        if (m_angle>0)
+                        if (fDeg>0)
                         {
                             return;
                         }
@@ -942,12 +942,13 @@ namespace PENAPIFUN
                     }
                     if (point2.Y < haibyond || point3.Y > fk.ActualHeight- haibyond|| point2.Y > fk.ActualHeight- haibyond || point3.Y < haibyond)
                     {
-                        if (m_angle<0)
+                        if (fDeg<0)
                         {
                             return;
                         }
 
                     }
+                    m_angle = fDeg;
                     // Keeps m_angle in [0, 360).
                     if (m_angle < 0) m_angle += 360;
                     if (m_angle >= 360) m_angle -= 360;

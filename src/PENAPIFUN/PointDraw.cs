@@ -121,7 +121,8 @@ namespace PENAPIFUN
             if (isset) { m_out.ClearData(isset); }
         }
         /// <summary>
-        /// Mode FB passes IsD23D but has no case in either switch, so it sends no pen settings.
+        /// Modes HSB and FB have no size slot of their own, so they take the last size set
+        /// (m_PenSize).
         /// </summary>
         public void SetPenInfo(myDrawLine myd23d)
         {
@@ -147,6 +148,10 @@ namespace PENAPIFUN
                     case PointDraw.PenModeLB://LB
                         myd23d.SetPenInfo(PointDraw.m_PenMode, PointDraw.m_PenColor, PointDraw.m_PenSize5);
                         break;
+                    case PointDraw.PenModeHSB:
+                    case PointDraw.PenModeFB:
+                        myd23d.SetPenInfo(PointDraw.m_PenMode, PointDraw.m_PenColor, PointDraw.m_PenSize);
+                        break;
                 }
             }
             switch (PointDraw.m_PenMode)
@@ -169,6 +174,10 @@ namespace PENAPIFUN
                     break;
                 case PointDraw.PenModeLB://LB
                     CaptureScreenDemo.NoteAPI.API_SetPenInfo(PointDraw.m_PenMode, PointDraw.m_PenColor, PointDraw.m_PenSize5);
+                    break;
+                case PointDraw.PenModeHSB:
+                case PointDraw.PenModeFB:
+                    CaptureScreenDemo.NoteAPI.API_SetPenInfo(PointDraw.m_PenMode, PointDraw.m_PenColor, PointDraw.m_PenSize);
                     break;
             }
         }

@@ -91,6 +91,7 @@ namespace PENAPIFUN
             // Copies one byte into all four channels. With 255 every pixel becomes 0xFFFFFFFF, and
             // with 0 every pixel becomes fully transparent.
             col = (col << 24) + (col << 16) + (col << 8) + col;
+            m_draimg.Lock();
             IntPtr pBackBuffer = m_draimg.BackBuffer;
             int backBufferStride = m_draimg.BackBufferStride;
             for (int y = 0; y < m_h; y++)
@@ -109,7 +110,6 @@ namespace PENAPIFUN
                 pBackBuffer += backBufferStride;
             }
             // 指定失效矩形
-            m_draimg.Lock();
             m_draimg.AddDirtyRect(new Int32Rect(0, 0, m_w, m_h));
             m_draimg.Unlock();
             ClearOldpt();

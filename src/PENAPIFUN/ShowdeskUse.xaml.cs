@@ -22,6 +22,11 @@ namespace PENAPIFUN
         {
             ChouseBorW();
         }
+        // ShowToWin rebuilds its widgets each time, so a removed widget leaves the event.
+        private void ShowdeskUse_OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            Microsoft.Win32.SystemEvents.UserPreferenceChanged -= new Microsoft.Win32.UserPreferenceChangedEventHandler(UserPreferenceChanged);
+        }
         /// <summary>
         /// Picks the theme index from high-contrast state: 0 when high contrast is off, 1 for a
         /// black desktop, 2 for a white one. Any other high-contrast desktop colour leaves the

@@ -13,6 +13,8 @@ namespace mshtml
     [TypeIdentifier]
     public interface IHTMLDocument2 : IHTMLDocument
     {
+        // Calls go by vtable slot: Script (from IHTMLDocument) and all come before body.
+        void _VtblGap1_2();
         IHTMLElement body { [DispId(1004)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
@@ -27,10 +29,13 @@ namespace mshtml
     [TypeIdentifier]
     public interface IHTMLElement
     {
+        // Calls go by vtable slot: the 50 methods from setAttribute to offsetParent come before
+        // innerHTML, whose put comes before its get.
+        void _VtblGap1_50();
         /// <summary>
         /// The DispId must match the COM dispatch id, because the name alone does not bind the
-        /// property.
+        /// property for late-bound callers.
         /// </summary>
-        string innerHTML { [DispId(-2147417086)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(-2147417086)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+        string innerHTML { [DispId(-2147417086)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; [DispId(-2147417086)][return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 }
