@@ -42,7 +42,7 @@ namespace CaptureScreenDemo
 
         public static string g_appico1 = null;
         public static string g_appico2 = null;
-        public static bool g_islangzh = false;
+        public static bool g_islangen = false;
 
         public bool LoadLang()
         {
@@ -168,7 +168,7 @@ namespace CaptureScreenDemo
         {
             // LoadLang must run first so that GetString can resolve text; its result is true only
             // for an explicit en-US culture, and that flag later picks the UserTiYan default.
-            g_islangzh = LoadLang();
+            g_islangen = LoadLang();
 
             // The mutex is kept in a static field so it stays owned for the whole process; if
             // another instance already owns the name, this one shuts down before touching any
@@ -250,17 +250,17 @@ namespace CaptureScreenDemo
             StringBuilder sb = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "CopyMessMun", "0", sb);
             string verstr = sb.ToString();
-            Window3.g_showcopywin = Convert.ToInt32(verstr);
+            FullCapturewin.g_showcopywin = Convert.ToInt32(verstr);
 
             StringBuilder sb1 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "juxingCopyMessMun", "0", sb1);
             string verstr1 = sb1.ToString();
-            Window3.g_juxingcopywin = Convert.ToInt32(verstr1);
+            FullCapturewin.g_juxingcopywin = Convert.ToInt32(verstr1);
 
             StringBuilder sb2 = new StringBuilder(260);
-            // English users get usage tracking on by default ("1"), and everyone else gets it off,
-            // unless the ini sets UserTiYan explicitly.
-            if (!g_islangzh)
+            // Users of any language but en-US get usage tracking on by default ("1"), and en-US
+            // users get it off, unless the ini sets UserTiYan explicitly.
+            if (!g_islangen)
             {
                 NoteAPI.API_GetPrivateProfileString("main", "UserTiYan", "1", sb2);
             }
@@ -348,7 +348,7 @@ namespace CaptureScreenDemo
             StringBuilder sb5 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "IsQiPaoXiFu", "1", sb5);
             string verstr5 = sb5.ToString();
-            WindowSetting.g_BubbleXIIiFu = Convert.ToInt32(verstr5);
+            WindowSetting.g_BubbleXiFu = Convert.ToInt32(verstr5);
 
             // 应用路径
             NewSettingData();

@@ -298,28 +298,28 @@ namespace CaptureScreenDemo
             }                    
             
             MYAPI api1 = new MYAPI();
-            api1.test1();
+            api1.ReleaseWhiteBoard();
 
             New_page.g_skect = new Sketch();     
             New_page.g_skect.ShowSketch(0, 2, g_draimg, null);
 
             // The copy message is shown only while the count is 0 or 1. After that the count is
             // clamped to 2. The value written to the profile is the count before the increment.
-            if (Window3.g_juxingcopywin < 2)
+            if (FullCapturewin.g_juxingcopywin < 2)
             {
                 NoteAPI.API_WritePrivateProfileString("main", "juxingCopyMessMun",
-                    Window3.g_juxingcopywin.ToString());
+                    FullCapturewin.g_juxingcopywin.ToString());
                 var wingg = new CopyMessageWin();
                 wingg.Owner = New_page.g_skect;
                 wingg.Show();
             }
             else
             {
-                Window3.g_juxingcopywin = 2;
+                FullCapturewin.g_juxingcopywin = 2;
                 NoteAPI.API_WritePrivateProfileString("main", "juxingCopyMessMun",
-                    Window3.g_juxingcopywin.ToString());
+                    FullCapturewin.g_juxingcopywin.ToString());
             }
-            Window3.g_juxingcopywin++;
+            FullCapturewin.g_juxingcopywin++;
 
             NoteAPI.FlushMemory();
          }
@@ -358,7 +358,7 @@ namespace CaptureScreenDemo
                     Capturewin.m_caputer = null;
                 }
             }
-            MaskCanvas.getisclear(1);
+            MaskCanvas.ClearSelection(1);
             if (New_page.g_surpenypen != null)
             {
                 New_page.g_surpenypen.Show();

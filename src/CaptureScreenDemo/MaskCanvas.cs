@@ -79,7 +79,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 清除选区；mode 是下一次截图开始时的形状（1 矩形，2 椭圆）。
         /// </summary>
-        public static void getisclear(int mode)
+        public static void ClearSelection(int mode)
         {
             selectrect = new Rect();
             g_mode = mode;
@@ -168,7 +168,7 @@ namespace CaptureScreenDemo
             m_thumb = ResizeThumbPlacement.None;
             if (selectrect.Width < 1 || selectrect.Height < 1)
             {
-                getisclear(g_mode);
+                ClearSelection(g_mode);
                 UpdateSelection();
                 return;
             }

@@ -86,7 +86,7 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 存成 PNG，放在截图文件夹，文件名取当前时间（与 Window3 全屏截图相同）。mode：调用者都传 1。
+        /// 存成 PNG，放在截图文件夹，文件名取当前时间（与 FullCapturewin 全屏截图相同）。mode：调用者都传 1。
         /// </summary>
         public static void Save(System.Drawing.Bitmap bmp, int mode)
         {

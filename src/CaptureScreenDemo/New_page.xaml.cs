@@ -60,7 +60,7 @@ namespace CaptureScreenDemo
                 g_skect = null;
             }
             MYAPI myapitest = new MYAPI();
-            myapitest.test1();
+            myapitest.ReleaseWhiteBoard();
             g_skect = new Sketch();
             NoteAPI.API_SetActiveNote(id);
             int[] mTmpw = new int[10];

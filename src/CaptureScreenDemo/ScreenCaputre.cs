@@ -14,7 +14,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void StartCaputre(int timeoutSeconds, Size? defaultSize, int mode)
         {
-            MaskCanvas.getisclear(mode);
+            MaskCanvas.ClearSelection(mode);
             MaskWindow.screenSnapshot = HelperMethods.GetScreenSnapshot();
             m_mask = new MaskWindow(timeoutSeconds, defaultSize);
             m_mask.Show();

@@ -134,15 +134,15 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// 全屏截图：Window3 闪一下边框，然后截下整个屏幕放进新的白板。
+        /// 全屏截图：FullCapturewin 闪一下边框，然后截下整个屏幕放进新的白板。
         /// </summary>
         private void ImageButton2_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("fullscreen");
             m_timerClose.Stop();
             Hide();
-            Window3 win3 = new Window3();
-            win3.Show();
+            FullCapturewin fullwin = new FullCapturewin();
+            fullwin.Show();
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace CaptureScreenDemo
                 New_page.g_skect = null;
             }
             MYAPI myapitest = new MYAPI();
-            myapitest.test1();
+            myapitest.ReleaseWhiteBoard();
             New_page.g_skect = new Sketch();
             New_page.g_skect.ShowSketch(0, 1);
         }

@@ -54,7 +54,7 @@ namespace CaptureScreenDemo
                 pen.Activate();
                 pen.m_timerClose.Start();
             }
-            else if (WindowSetting.g_BubbleXIIiFu == 1)
+            else if (WindowSetting.g_BubbleXiFu == 1)
             {
                 // 吸附到最近的工作区边上，再保证整个气泡在工作区里
                 double right = wa.Right - ActualWidth;

@@ -42,9 +42,8 @@ namespace CaptureScreenDemo
         private void WinShare_OnLoaded(object sender, RoutedEventArgs e)
         {
 
-            // The set of services is swapped only when this flag is true. The method it calls is
-            // named inEN, so check the flag's meaning before changing the condition.
-            if (App.g_islangzh == true)
+            // The set of services is swapped only for the en-US interface.
+            if (App.g_islangen == true)
             {
                 inEN();
             }

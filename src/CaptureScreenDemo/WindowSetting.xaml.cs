@@ -37,7 +37,7 @@ namespace CaptureScreenDemo
 
         public static int g_UserMun = 0;
         public static int g_isupdata = 0;
-        public static int g_BubbleXIIiFu = 1;
+        public static int g_BubbleXiFu = 1;
         public static int g_appnum = 0;
 
         private int m_usebottomnum = 0;
@@ -347,9 +347,9 @@ namespace CaptureScreenDemo
                 ImageButton201.IsEnabled = true;
             }
 
-            // g_BubbleXIIiFu == 1 means bubble snapping is on; the visible button is the one that
+            // g_BubbleXiFu == 1 means bubble snapping is on; the visible button is the one that
             // turns it off.
-            if (g_BubbleXIIiFu == 1)
+            if (g_BubbleXiFu == 1)
             {
                 BtnxifuClose.Visibility = Visibility.Visible;
                 Btnxifudowork.Visibility = Visibility.Hidden;
@@ -2350,7 +2350,7 @@ namespace CaptureScreenDemo
 
         /// <summary>
         /// Opens a local help page from the help folder. The Chinese page is chosen when
-        /// App.g_islangzh is false and the English page when it is true. A missing file or a failed
+        /// App.g_islangen is false and the English page when it is true. A missing file or a failed
         /// start is ignored.
         /// </summary>
         private void TextBlock8_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -2360,7 +2360,7 @@ namespace CaptureScreenDemo
                 string sourcepath = System.AppDomain.CurrentDomain.BaseDirectory;
                 string sourcepath2 = sourcepath;
                 sourcepath2 += "help\\";
-                if (!App.g_islangzh)
+                if (!App.g_islangen)
                 {
                     string startpath = sourcepath2 + "\\ILA_zh-CN.htm";
                     if (System.IO.File.Exists(startpath))
@@ -2404,8 +2404,8 @@ namespace CaptureScreenDemo
                 NoteAPI.API_trackEvent(category, action, label, 0,null,null,null,null);
             }
 
-            g_BubbleXIIiFu = 0;
-            NoteAPI.API_WritePrivateProfileString("main", "IsQiPaoXiFu", g_BubbleXIIiFu.ToString());
+            g_BubbleXiFu = 0;
+            NoteAPI.API_WritePrivateProfileString("main", "IsQiPaoXiFu", g_BubbleXiFu.ToString());
             BtnxifuClose.Visibility = Visibility.Hidden;
             Btnxifudowork.Visibility = Visibility.Visible;
 
@@ -2422,8 +2422,8 @@ namespace CaptureScreenDemo
                 NoteAPI.API_trackEvent(category, action, label, 1,null,null,null,null);
             }
 
-            g_BubbleXIIiFu = 1;
-            NoteAPI.API_WritePrivateProfileString("main", "IsQiPaoXiFu", g_BubbleXIIiFu.ToString());
+            g_BubbleXiFu = 1;
+            NoteAPI.API_WritePrivateProfileString("main", "IsQiPaoXiFu", g_BubbleXiFu.ToString());
 
             Btnxifudowork.Visibility = Visibility.Hidden;
             BtnxifuClose.Visibility = Visibility.Visible;

@@ -156,7 +156,7 @@ namespace CaptureScreenDemo
             }
             ShareShow1.Visibility = Visibility.Visible;
             ShareShow.Visibility = Visibility.Hidden;
-            if (!App.g_islangzh)
+            if (!App.g_islangen)
             {
                 QQFX.Visibility = Visibility.Visible;
                 WXFX.Visibility = Visibility.Visible;

@@ -79,7 +79,7 @@ namespace PENAPIFUN
                     CaptureScreenDemo.New_page.g_skect = null;
                 }
                 CaptureScreenDemo.MYAPI myapitest = new CaptureScreenDemo.MYAPI();
-                myapitest.test1();
+                myapitest.ReleaseWhiteBoard();
                 CaptureScreenDemo.New_page.g_skect = new CaptureScreenDemo.Sketch();
                 // When m_id is 0 or less, the sketch window is created but no note is shown in it.
                 if (m_id > 0)
@@ -150,7 +150,7 @@ namespace PENAPIFUN
                 CaptureScreenDemo.New_page.g_skect = null;
             }
             CaptureScreenDemo.MYAPI myapitest = new CaptureScreenDemo.MYAPI();
-            myapitest.test1();
+            myapitest.ReleaseWhiteBoard();
             CaptureScreenDemo.New_page.g_skect = new CaptureScreenDemo.Sketch();
             if (m_id > 0)
             {

@@ -13,9 +13,9 @@ using CaptureScreenDemo.Controls;
 namespace CaptureScreenDemo
 {
     /// <summary>
-    /// Window3.xaml 的交互逻辑
+    /// FullCapturewin.xaml 的交互逻辑
     /// </summary>
-    public partial class Window3 : Window
+    public partial class FullCapturewin : Window
     {
         private int m_slmun;
         private int m_cunt = 5;
@@ -24,7 +24,7 @@ namespace CaptureScreenDemo
         public static int g_juxingcopywin;
         private int m_munt;
 
-        public Window3()
+        public FullCapturewin()
         {
             InitializeComponent();
             this.Height = SystemParameters.PrimaryScreenHeight;
@@ -68,7 +68,7 @@ namespace CaptureScreenDemo
             }
             this.Close();
             MYAPI aaa = new MYAPI();
-            int sss = aaa.fulltest();
+            int sss = aaa.GetScreenOrientation();
 
             Bitmap bitmap = HelperMethods.GetScreenSnapshot();
             BitmapSource image = HelperMethods.ToBitmapSourcerect(bitmap);
