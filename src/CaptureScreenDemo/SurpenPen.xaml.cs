@@ -123,7 +123,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 区域截图：工具栏先收起来，取消截图时 CaptureMenu 再把它显示出来。
         /// </summary>
-        private void ImageButton1_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButtonCapture_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("capture");
             m_timerClose.Stop();
@@ -136,7 +136,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 全屏截图：FullCapturewin 闪一下边框，然后截下整个屏幕放进新的白板。
         /// </summary>
-        private void ImageButton2_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButtonFullScreen_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("fullscreen");
             m_timerClose.Stop();
@@ -148,7 +148,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 新建白板。
         /// </summary>
-        private void ImageButton3_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButtonNew_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("new");
             m_timerClose.Stop();
@@ -167,7 +167,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 笔记库：已经开着就拿到前面。
         /// </summary>
-        private void ImageButton4_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButtonLibrary_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("library");
             m_timerClose.Stop();
@@ -186,7 +186,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// 设置：只建一个设置窗口，已经有了就激活它。设置窗口关掉时把焦点交回工具栏。
         /// </summary>
-        private void ImageButton5_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButtonSetting_OnClick(object sender, RoutedEventArgs e)
         {
             trackclick("settings");
             m_timerClose.Stop();
