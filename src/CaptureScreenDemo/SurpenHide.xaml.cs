@@ -30,12 +30,12 @@ namespace CaptureScreenDemo
             });
 
             // 恢复桌面便签：个数是保存的下标加一，没有保存时用下标 2
-            int g = NoteAPI.API_getListNum();
-            if (g < 0)
+            int listnum = NoteAPI.API_getListNum();
+            if (listnum < 0)
             {
-                g = 2;
+                listnum = 2;
             }
-            ShowToWin.g_ShowWinmun = g + 1;
+            ShowToWin.g_ShowWinmun = listnum + 1;
             if (NoteAPI.API_getListZt() == 1)
             {
                 // 启动时还没有便签窗口；ShowToWin 自己读回保存的便签
