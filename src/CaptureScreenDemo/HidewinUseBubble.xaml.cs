@@ -11,7 +11,7 @@ namespace CaptureScreenDemo
     /// </summary>
     public partial class HidewinUseBubble : Window
     {
-        private System.Timers.Timer m_timerl;
+        private System.Timers.Timer m_timerUpdate;
         
         private int m_shownetimeupdata = 0;
         public HidewinUseBubble()
@@ -24,10 +24,10 @@ namespace CaptureScreenDemo
 
             // System.Timers.Timer raises Elapsed on a thread-pool thread, so updatajiancge must
             // not touch WPF elements. It ticks every 10 s.
-            m_timerl = new System.Timers.Timer();
-            m_timerl.Interval = 10000;
-            m_timerl.Elapsed += new System.Timers.ElapsedEventHandler(updatajiancge);
-            m_timerl.Start();
+            m_timerUpdate = new System.Timers.Timer();
+            m_timerUpdate.Interval = 10000;
+            m_timerUpdate.Elapsed += new System.Timers.ElapsedEventHandler(updatajiancge);
+            m_timerUpdate.Start();
             
         
         }
@@ -46,16 +46,12 @@ namespace CaptureScreenDemo
                     {
                         if (m_shownetimeupdata == 0)
                         {
-                            updateversion.UpdateVersion up = new updateversion.UpdateVersion();
-                            int tmpmunn = 0;
-                            tmpmunn = up.updataxianshi();
-                            if (tmpmunn == 1)
+                            if (new updateversion.UpdateVersion().updataxianshi() == 1)
                             {
                                 // The flag is set before the launch, so a missing file or a failed
                                 // start is not retried in the same window.
                                 m_shownetimeupdata++;
-                                string filePath = AppDomain.CurrentDomain.BaseDirectory;
-                                string fileName = filePath + "Updata.exe";
+                                string fileName = AppDomain.CurrentDomain.BaseDirectory + "Updata.exe";
                                 if (System.IO.File.Exists(fileName))
                                 {
                                     try
@@ -84,10 +80,10 @@ namespace CaptureScreenDemo
         {
             NoteAPI.POINT point = new NoteAPI.POINT();
             NoteAPI.GetCursorPos(out point);
-            double m_screenxs = App.returnScreenXS();
+            double screenxs = App.returnScreenXS();
             // The cursor position is divided by App.returnScreenXS before being passed to
             // WinBubble. Example: x 1500 with factor 1.5 gives 1000.
-            New_page.g_qipao = new WinBubble( point.X / m_screenxs, point.Y / m_screenxs);
+            New_page.g_qipao = new WinBubble( point.X / screenxs, point.Y / screenxs);
             New_page.g_qipao.Owner = this;
             New_page.g_qipao.Show();
         }
