@@ -139,8 +139,8 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// Opens the share panel. Non-Chinese UI shows QQFX, WXFX, YDFX and ENFX. Chinese UI shows
-        /// only QQZFX and PYJFX.
+        /// Opens the share panel. A non-en-US UI shows XLFX, RRFX, YDFX and ENFX. The en-US UI shows
+        /// only FBFX and TWFX.
         /// </summary>
         private void ButtonShareSQ_OnClick(object sender, RoutedEventArgs e)
         {
@@ -158,21 +158,21 @@ namespace CaptureScreenDemo
             ShareShow.Visibility = Visibility.Hidden;
             if (!App.g_islangen)
             {
-                QQFX.Visibility = Visibility.Visible;
-                WXFX.Visibility = Visibility.Visible;
+                XLFX.Visibility = Visibility.Visible;
+                RRFX.Visibility = Visibility.Visible;
                 YDFX.Visibility = Visibility.Visible;
                 ENFX.Visibility = Visibility.Visible;
-                QQZFX.Visibility = Visibility.Hidden;
-                PYJFX.Visibility = Visibility.Hidden;
+                FBFX.Visibility = Visibility.Hidden;
+                TWFX.Visibility = Visibility.Hidden;
             }
             else
             {
-                QQFX.Visibility = Visibility.Hidden;
-                WXFX.Visibility = Visibility.Hidden;
+                XLFX.Visibility = Visibility.Hidden;
+                RRFX.Visibility = Visibility.Hidden;
                 YDFX.Visibility = Visibility.Hidden;
                 ENFX.Visibility = Visibility.Hidden;
-                QQZFX.Visibility = Visibility.Visible;
-                PYJFX.Visibility = Visibility.Visible;
+                FBFX.Visibility = Visibility.Visible;
+                TWFX.Visibility = Visibility.Visible;
             }
         }
 
@@ -180,10 +180,10 @@ namespace CaptureScreenDemo
         {
             ShareShow1.Visibility = Visibility.Hidden;
             ShareShow.Visibility = Visibility.Visible;
-            QQFX.Visibility = Visibility.Hidden;
-            WXFX.Visibility = Visibility.Hidden;
-            QQZFX.Visibility = Visibility.Hidden;
-            PYJFX.Visibility = Visibility.Hidden;
+            XLFX.Visibility = Visibility.Hidden;
+            RRFX.Visibility = Visibility.Hidden;
+            FBFX.Visibility = Visibility.Hidden;
+            TWFX.Visibility = Visibility.Hidden;
             YDFX.Visibility = Visibility.Hidden;
             ENFX.Visibility = Visibility.Hidden;
             CLOSEFX.Visibility = Visibility.Hidden;
@@ -443,10 +443,10 @@ namespace CaptureScreenDemo
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            setYoff(QQFX);
-            setYoff(WXFX);
-            setYoff(QQZFX);
-            setYoff(PYJFX);
+            setYoff(XLFX);
+            setYoff(RRFX);
+            setYoff(FBFX);
+            setYoff(TWFX);
             setYoff(YDFX);
             setYoff(ENFX);
             setYoff(CLOSEFX);
@@ -499,10 +499,10 @@ namespace CaptureScreenDemo
             ShareShow1.Visibility = Visibility.Hidden;
             ShareShow.Visibility = Visibility.Visible;
 
-            QQFX.Visibility = Visibility.Hidden;
-            WXFX.Visibility = Visibility.Hidden;
-            QQZFX.Visibility = Visibility.Hidden;
-            PYJFX.Visibility = Visibility.Hidden;
+            XLFX.Visibility = Visibility.Hidden;
+            RRFX.Visibility = Visibility.Hidden;
+            FBFX.Visibility = Visibility.Hidden;
+            TWFX.Visibility = Visibility.Hidden;
             YDFX.Visibility = Visibility.Hidden;
             ENFX.Visibility = Visibility.Hidden;
             CLOSEFX.Visibility = Visibility.Hidden;
