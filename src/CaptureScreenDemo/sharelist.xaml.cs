@@ -485,7 +485,7 @@ namespace CaptureScreenDemo
             return a;
         }
 
-        private void ButtonShareSQ_OnClick(object sender, MouseButtonEventArgs e)
+        private void UnButtonShareSQ_OnClick(object sender, MouseButtonEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
