@@ -251,7 +251,7 @@ namespace CaptureScreenDemo
 
         public static void clickfacebook(string fxpath, string tennanme)
         {
-            string encodedurl;
+            string response;
 
             // A new window is created whenever the cached one is not logged in, so a failed login
             // gets a fresh dialog on each attempt.
@@ -267,7 +267,7 @@ namespace CaptureScreenDemo
             }
             if (_WedFacebookWin != null && _WedFacebookWin._islogin)
             {
-                encodedurl = null;
+                response = null;
                 _WedFacebookWin._fxpath = fxpath;
                 _WedFacebookWin._tennanme = tennanme;
                 // A login that returned a code but no token gets a token exchanged here before the
@@ -278,9 +278,9 @@ namespace CaptureScreenDemo
                 }
                 if (_WedFacebookWin.m_code != null && _WedFacebookWin.m_token != null)
                 {
-                    encodedurl = _WedFacebookWin.SharePicture();
+                    response = _WedFacebookWin.SharePicture();
                 }
-                Chousemesbox(encodedurl);
+                Chousemesbox(response);
             }
             g_isshare = 0;
         }
@@ -288,7 +288,7 @@ namespace CaptureScreenDemo
 
         public static void clickrenren(string fxpath, string tennanme)
         {
-            string encodedurl;
+            string response;
             if (_WebRenRen == null || !_WebRenRen._islogin)
             {
 
@@ -304,8 +304,8 @@ namespace CaptureScreenDemo
             // is always reset on exit, so a later login alone does not post.
             if (_WebRenRen != null && _WebRenRen._islogin && g_isshare == 1)
             {
-                encodedurl = _WebRenRen.UploadPhoto(fxpath, tennanme);
-                Chousemesbox(encodedurl);
+                response = _WebRenRen.UploadPhoto(fxpath, tennanme);
+                Chousemesbox(response);
 
             }
             g_isshare = 0;
