@@ -154,7 +154,7 @@ namespace CaptureScreenDemo
                 string app_Domain = "1";
                 NoteAPI.API_trackEvent(Operation, Target, Parameters, 0, attribute1, app_Domain, null, null);
             }
-            ShareShow1.Visibility = Visibility.Visible;
+            ShareHide.Visibility = Visibility.Visible;
             ShareShow.Visibility = Visibility.Hidden;
             if (!App.g_islangen)
             {
@@ -178,7 +178,7 @@ namespace CaptureScreenDemo
 
         private void ButtonShareClose_OnClick(object sender, RoutedEventArgs e)
         {
-            ShareShow1.Visibility = Visibility.Hidden;
+            ShareHide.Visibility = Visibility.Hidden;
             ShareShow.Visibility = Visibility.Visible;
             XLFX.Visibility = Visibility.Hidden;
             RRFX.Visibility = Visibility.Hidden;
@@ -455,7 +455,7 @@ namespace CaptureScreenDemo
             if (New_page.g_whit.m_id > 0 && ShowToWin.m_ImagesoureList.Count > 0 && New_page.g_showdesk.Findidcz(New_page.g_whit.m_id))
             {
                 showtodeskbar.Visibility = Visibility.Hidden;
-                showtodeskbar1.Visibility = Visibility.Visible;
+                unshowtodeskbar.Visibility = Visibility.Visible;
             }
         }
 
@@ -496,7 +496,7 @@ namespace CaptureScreenDemo
                 string app_Domain = "1";
                 NoteAPI.API_trackEvent(Operation, Target, Parameters, 0, attribute1, app_Domain, null, null);
             }
-            ShareShow1.Visibility = Visibility.Hidden;
+            ShareHide.Visibility = Visibility.Hidden;
             ShareShow.Visibility = Visibility.Visible;
 
             XLFX.Visibility = Visibility.Hidden;
@@ -520,7 +520,7 @@ namespace CaptureScreenDemo
                 NoteAPI.API_trackEvent(Operation, Target, Parameters, 0, attribute1, app_Domain, null, null);
             }
             showtodeskbar.Visibility = Visibility.Hidden;
-            showtodeskbar1.Visibility = Visibility.Visible;
+            unshowtodeskbar.Visibility = Visibility.Visible;
             // In mode 0, the user is asked first. No pins the note at once, with no animation, and
             // keeps mode 0. Yes switches to mode 1 and falls through to the animated pin below.
             if (ShowToWin.g_showmode == 0)
@@ -739,7 +739,7 @@ namespace CaptureScreenDemo
 
                 New_page.g_showdesk.DeltPicbyid(id);
                 showtodeskbar.Visibility = Visibility.Visible;
-                showtodeskbar1.Visibility = Visibility.Hidden;
+                unshowtodeskbar.Visibility = Visibility.Hidden;
                 ShowToWin.WriteShowdeskId();
             }
         }
@@ -897,7 +897,7 @@ namespace CaptureScreenDemo
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            if (showtodeskbar1.Visibility == Visibility.Visible && New_page.g_showdesk != null)
+            if (unshowtodeskbar.Visibility == Visibility.Visible && New_page.g_showdesk != null)
             {
 
                 New_page.g_showdesk.FindListSoure();
