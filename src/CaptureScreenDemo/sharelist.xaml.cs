@@ -666,8 +666,8 @@ namespace CaptureScreenDemo
             Canvas.SetLeft(New_page.g_skect.pingimage, rsm.X - New_page.g_skect.pingimage.Width / 2);
             // Opacity fades quadratically: 1 - (n/30)². It is 0.75 at tick 15 and 0 at tick 30, so
             // the fade is slow at first and fast at the end.
-            double aa = (double)m_uncout / m_maxmun;
-            New_page.g_skect.pingimage.Opacity = 1 - aa * aa;
+            double ratio = (double)m_uncout / m_maxmun;
+            New_page.g_skect.pingimage.Opacity = 1 - ratio * ratio;
 
             if (m_uncout == m_maxmun)
             {
