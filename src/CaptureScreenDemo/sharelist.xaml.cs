@@ -108,8 +108,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void ChouseBorW()
         {
-            bool ishigh = WinForms.SystemInformation.HighContrast;
-            if (ishigh)
+            if (WinForms.SystemInformation.HighContrast)
             {
                 Color high = System.Windows.SystemColors.DesktopColor;
                 uint rs = high.R;
@@ -410,8 +409,7 @@ namespace CaptureScreenDemo
         /// </summary>
         void StatusPosted(Task<HttpResponseMessage> task)
         {
-            HttpResponseMessage result = task.Result;
-            if (result.IsSuccessStatusCode)
+            if (task.Result.IsSuccessStatusCode)
             {
                 this.Dispatcher.Invoke(() =>
                     {
@@ -481,8 +479,7 @@ namespace CaptureScreenDemo
 
             double fullSizeW = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
             double fullSizeH = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
-            double a = (double)fullSizeW / (double)wpFullSizeW;
-            return a;
+            return fullSizeW / wpFullSizeW;
         }
 
         private void UnButtonShareSQ_OnClick(object sender, MouseButtonEventArgs e)
@@ -735,9 +732,7 @@ namespace CaptureScreenDemo
             }
             if (New_page.g_showdesk != null)
             {
-                int id = New_page.g_whit.m_id;
-
-                New_page.g_showdesk.DeltPicbyid(id);
+                New_page.g_showdesk.DeltPicbyid(New_page.g_whit.m_id);
                 showtodeskbar.Visibility = Visibility.Visible;
                 unshowtodeskbar.Visibility = Visibility.Hidden;
                 ShowToWin.WriteShowdeskId();
@@ -869,7 +864,7 @@ namespace CaptureScreenDemo
 
                 if (openFileDialog1.ShowDialog() == WinForms.DialogResult.OK)
                 {
-                    string localFilePath = openFileDialog1.FileName.ToString();  //获得文件路径 
+                    string localFilePath = openFileDialog1.FileName;  //获得文件路径 
                     string fileNameExt = openFileDialog1.SafeFileName; //获取文件名，不带路径 
                     if (fileNameExt.Contains(keyname))
                     {
