@@ -14,9 +14,9 @@ namespace CaptureScreenDemo
 
 
         /// <summary>
-        /// Selected share target, read by unshown code. 1 is the default and matches the XAML,
-        /// where only the wb mark starts hidden. The Chinese set uses 1, 2, 5 and 6, and the
-        /// alternate set uses 3 and 4.
+        /// Selected share target. 1 is the default and matches the XAML, where of the four
+        /// non-en-US marks only the wb mark starts hidden. The non-en-US set uses 1, 2, 5 and 6,
+        /// and the en-US set uses 3 and 4.
         /// </summary>
         public int m_chousenum = 1;
         public double m_left;
