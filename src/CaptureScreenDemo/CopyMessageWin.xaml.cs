@@ -50,8 +50,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void ChouseBorW()
         {
-            bool isHC = System.Windows.Forms.SystemInformation.HighContrast;
-            if (isHC)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 // 背景色の判定
                 System.Windows.Media.Color color = SystemColors.DesktopColor;
@@ -98,8 +97,8 @@ namespace CaptureScreenDemo
             // Near-white (255, 254, 254) message text in normal mode.
             SolidColorBrush white = new SolidColorBrush(Color.FromArgb(255, 255, 254, 254)); // 白
             copymsg2.Foreground = white;
-            SolidColorBrush green = new SolidColorBrush(Color.FromArgb(255, 149, 149, 149));
-            TextBlock112.Foreground = green;
+            SolidColorBrush gray = new SolidColorBrush(Color.FromArgb(255, 149, 149, 149));
+            TextBlock112.Foreground = gray;
 
         }
 
