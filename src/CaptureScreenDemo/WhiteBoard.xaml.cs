@@ -854,7 +854,7 @@ namespace CaptureScreenDemo
                 }
             }
         }
-        private void ClickButton_color_1red(object sender, RoutedEventArgs e)
+        private void ClickButton_color_1heise(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -870,7 +870,7 @@ namespace CaptureScreenDemo
             m_project.SetPenColor(m_pencolor);
             ShowSelectPenColor(m_pencolor);
 		}
-        private void ClickButton_color_2zhongse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_2baise(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -888,7 +888,7 @@ namespace CaptureScreenDemo
             ShowSelectPenColor(m_pencolor);
         }
 
-        private void ClickButton_color_3juse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_3huise(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -906,7 +906,7 @@ namespace CaptureScreenDemo
             ShowSelectPenColor(m_pencolor);
         }
 
-        private void ClickButton_color_4huangse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_4hongse(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -924,7 +924,7 @@ namespace CaptureScreenDemo
             ShowSelectPenColor(m_pencolor);
         }
 
-        private void ClickButton_color_5qingse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_5huangse(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -942,7 +942,7 @@ namespace CaptureScreenDemo
             ShowSelectPenColor(m_pencolor);
         }
 
-        private void ClickButton_color_6lvse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_6tianlanse(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
@@ -960,7 +960,7 @@ namespace CaptureScreenDemo
             ShowSelectPenColor(m_pencolor);
         }
 
-        private void ClickButton_color_7tianlanse(object sender, RoutedEventArgs e)
+        private void ClickButton_color_7lvse(object sender, RoutedEventArgs e)
         {
             if (WindowSetting.g_UserMun == 1)
             {
