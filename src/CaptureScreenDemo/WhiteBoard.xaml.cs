@@ -2058,9 +2058,9 @@ namespace CaptureScreenDemo
 
 			setxOff(red, null, 0, 1);
 			setxOff(ColorSelctImage1, null, 0, 1);
-			setxOff(zhongse, null, 0, 1);
+			setxOff(baise, null, 0, 1);
 			setxOff(ColorSelctImage2, null, 0, 1);			
-			setxOff(lvse, null, 0, 1);
+			setxOff(huise, null, 0, 1);
 			setxOff(ColorSelctImage3, null, 0, 1);
 			setxOff(hse, null, 0, 1);
 			setxOff(ColorSelctImage4, null, 0, 1);
@@ -2068,7 +2068,7 @@ namespace CaptureScreenDemo
 			setxOff(ColorSelctImage5, null, 0, 1);
 			setxOff(lyse, null, 0, 1);
 			setxOff(ColorSelctImage6, null, 0, 1);
-			setxOff(tlanse, null, 0, 1);
+			setxOff(lvse, null, 0, 1);
 			setxOff(ColorSelctImage7, null, 0, 1);
 
 
