@@ -586,7 +586,7 @@ namespace CaptureScreenDemo
                 }
             }
         }
-        private void ClickButton_top_8ChangeBKYellow(object sender, RoutedEventArgs e)
+        private void ClickButton_top_8ChangeBKBlack(object sender, RoutedEventArgs e)
         {
             Top_Whibs.Visibility = Visibility.Hidden;
             Top_bakbs.Visibility = Visibility.Visible;
@@ -611,7 +611,7 @@ namespace CaptureScreenDemo
                 }
             }
         }
-        private void ClickButton_top_8ChangeBKBlue(object sender, RoutedEventArgs e)
+        private void ClickButton_top_8ChangeBKGreen(object sender, RoutedEventArgs e)
         {
             Top_Whibs.Visibility = Visibility.Hidden;
             Top_bakbs.Visibility = Visibility.Hidden;
