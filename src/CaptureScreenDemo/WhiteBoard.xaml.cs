@@ -1444,7 +1444,7 @@ namespace CaptureScreenDemo
 
             showselect(false);
             ShowPenSize(16);
-            // m_mode 2 marks eraser mode for the cursor logic in mouse_enter1. Every pen button
+            // m_mode 2 marks eraser mode for the cursor logic in mouse_leave. Every pen button
             // sets it back to 1.
             m_mode = 2;
             issizeshow(min0, nor0, max0, 0);
@@ -1965,7 +1965,7 @@ namespace CaptureScreenDemo
 			double ActualWidth = this.ActualWidth;
 			m_whiorblk = true;
 			// The bottom bar height scales with a 1080-high design.
-			bgggg.Height = bgggg.ActualHeight * this.ActualHeight / 1080;
+			bottombg.Height = bottombg.ActualHeight * this.ActualHeight / 1080;
             setxOff(Top_newnote1,null,0,1);
 			setxOff(savenote1, null, 0, 1);
 			setxOff(Top_copy1, null, 0, 1);
@@ -2156,7 +2156,7 @@ namespace CaptureScreenDemo
         /// Leaving a toolbar grid brings back the eraser cursor when m_mode is not 1. Entering one
         /// always clears it.
         /// </summary>
-        private void mouse_enter1(object sender, MouseEventArgs e)
+        private void mouse_leave(object sender, MouseEventArgs e)
         {
             if (m_mode == 1)
             {
