@@ -24,7 +24,7 @@ namespace CaptureScreenDemo
     {
         public int m_id;
         public static int s_id = 0;
-        private Sketch _p;
+        private Sketch m_sketch;
         public MyPenProject m_project;
         private DispatcherTimer timer;
 
@@ -54,7 +54,7 @@ namespace CaptureScreenDemo
         public bool m_skethclosebutton = false;
         public int m_oldpenmode;
         public static bool isclose = false;
-        private static int m_numc = 0;
+        private static int g_oldpagecount = 0;
         int mm_cursorsize = 2;
         private int isinew = 2;
         public void capture_ButtonstaticHide() {
@@ -163,7 +163,7 @@ namespace CaptureScreenDemo
         {
             Windowm.is_fullclick = false;
             if (m_shar != null) {
-                _p.RootLayout.Children.Remove(m_shar);
+                m_sketch.RootLayout.Children.Remove(m_shar);
 
                 New_page.g_sharelist = null;
                 m_shar = null;
@@ -177,7 +177,7 @@ namespace CaptureScreenDemo
                 m_shar.Get_Id_height(m_id, ActualHeight);
             }
             m_shar.Margin = new Thickness(0, 150, 30, 0);
-            _p.RootLayout.Children.Add(m_shar);
+            m_sketch.RootLayout.Children.Add(m_shar);
             m_project.whi = this;
             
 			// Pen-mode codes used throughout: 16 eraser, 2 and 32 and 3 and 1 and 5 the five pens
@@ -329,7 +329,7 @@ namespace CaptureScreenDemo
         public WhiteBoard(Sketch p, int _setid, int mode, BitmapSource bs,string path)
         {
            m_id = _setid;
-            _p = p;
+            m_sketch = p;
             InitializeComponent();
             // Subscribes so the theme follows high-contrast changes while the control lives.
             // Errors while subscribing are ignored.
@@ -386,11 +386,11 @@ namespace CaptureScreenDemo
         {
             // Removes the oldest children first. Each one is closed through CloseProject, which
             // works on Children[0], before it is detached.
-            while (m_numc > 0)
+            while (g_oldpagecount > 0)
             {
                 CloseProject();
                 wihteb1.Children.RemoveAt(0);
-                m_numc -= 1;
+                g_oldpagecount -= 1;
             }
             New_page.g_whit.m_project.IsEnabled = true;
 
@@ -493,7 +493,7 @@ namespace CaptureScreenDemo
             New_page.g_whit.wihteb1.Children.Add(m_project);
             // Counts pages waiting for removal. story_Completed removes that many from index 0,
             // which relies on the new page having been added last.
-            m_numc++;
+            g_oldpagecount++;
 
             Storyboard storyboard = new Storyboard();
             DoubleAnimation doubleAnimation = new DoubleAnimation(SystemParameters.PrimaryScreenWidth, 0, new Duration(new TimeSpan(0, 0, 0, 0, 500)));
@@ -1616,7 +1616,7 @@ namespace CaptureScreenDemo
         {
             chuangkou.Visibility = Visibility.Hidden;
             pen.Visibility = Visibility.Hidden;
-            _p.WindowStyle = WindowStyle.None;
+            m_sketch.WindowStyle = WindowStyle.None;
             backwhite.Visibility = Visibility.Visible;
             backwhite1.Visibility = Visibility.Visible;
             m_shar.Visibility = Visibility.Hidden;
@@ -2178,7 +2178,7 @@ namespace CaptureScreenDemo
         private void Min_Click(object sender, RoutedEventArgs e)
         {
             
-            _p.WindowState = WindowState.Minimized;
+            m_sketch.WindowState = WindowState.Minimized;
             WACOMDLL.api_setTicks(5);
         }
         private void CloseButton_Click(object sender, RoutedEventArgs e)
