@@ -184,7 +184,7 @@ namespace CaptureScreenDemo
 			// (size slots 0 to 5 in that order). Mode 4 keeps the current cursor size.
 			switch (PointDraw.m_PenMode)
 			{
-				case 16:
+				case PointDraw.PenModeXP:
                     mm_cursorsize = PointDraw.m_PenSize0;
 					break;
 				case 2:
@@ -1367,7 +1367,7 @@ namespace CaptureScreenDemo
 
             labiying1.Visibility = Visibility.Visible;
             labiying2.Visibility = Visibility.Hidden;
-            if (showmode == 16)
+            if (showmode == PointDraw.PenModeXP)
             {
                 xpsize.Visibility = Visibility.Visible;
                 xiangpi3.Visibility = Visibility.Visible;
@@ -1443,13 +1443,13 @@ namespace CaptureScreenDemo
             }
 
             showselect(false);
-            ShowPenSize(16);
+            ShowPenSize(PointDraw.PenModeXP);
             // m_mode 2 marks eraser mode for the cursor logic in mouse_leave. Every pen button
             // sets it back to 1.
             m_mode = 2;
             issizeshow(min0, nor0, max0, 0);
-            m_penmode = 16;
-            m_project.SetPenMode(16);
+            m_penmode = PointDraw.PenModeXP;
+            m_project.SetPenMode(PointDraw.PenModeXP);
         }
         private void ClickButton_b2_qianbi(object sender, RoutedEventArgs e)
         {
@@ -1672,7 +1672,7 @@ namespace CaptureScreenDemo
 
 
 
-            if (m_penmode == 16)
+            if (m_penmode == PointDraw.PenModeXP)
             {
                 xiangpi1.Visibility = Visibility.Hidden;
                 xiangpi2.Visibility = Visibility.Hidden;
@@ -1821,7 +1821,7 @@ namespace CaptureScreenDemo
             ShowPenMin_Normal_Max(1);
             // Only the eraser gets a size-specific cursor. It is remembered in mm_cursorsize so
             // that leaving the toolbar restores it.
-            if (m_penmode == 16)
+            if (m_penmode == PointDraw.PenModeXP)
             {
                 Cursor = NoteAPI.SetCursor(1);
                 mm_cursorsize = 1;
@@ -1837,7 +1837,7 @@ namespace CaptureScreenDemo
         {
             showselect(false);
             ShowPenMin_Normal_Max(2);
-            if (m_penmode == 16)
+            if (m_penmode == PointDraw.PenModeXP)
             {
                 Cursor = NoteAPI.SetCursor(2);
                 mm_cursorsize = 2;
@@ -1853,7 +1853,7 @@ namespace CaptureScreenDemo
         {
             showselect(false);
             ShowPenMin_Normal_Max(3);
-            if (m_penmode == 16)
+            if (m_penmode == PointDraw.PenModeXP)
             {
                 Cursor = NoteAPI.SetCursor(3);
                 mm_cursorsize = 3;
@@ -2218,11 +2218,11 @@ namespace CaptureScreenDemo
                      m_iseraser = true;
 		    	 m_oldpenmode = m_penmode;
                      showselect(false);
-                     ShowPenSize(16);
+                     ShowPenSize(PointDraw.PenModeXP);
                      m_mode = 2;
                      issizeshow(min0, nor0, max0, 0);
-                     m_penmode = 16;
-                     m_project.SetPenMode(16);
+                     m_penmode = PointDraw.PenModeXP;
+                     m_project.SetPenMode(PointDraw.PenModeXP);
                  }
             }
         }
