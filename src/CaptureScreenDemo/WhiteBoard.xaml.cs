@@ -1148,14 +1148,13 @@ namespace CaptureScreenDemo
                              m_zdyNum += 1;
 
                     System.Drawing.Color selColor = diaog.Color;
-                    uint ROe = selColor.R;
-                    uint GRee = selColor.G;
-                    uint BEE = selColor.B;
+                    uint rr = selColor.R;
+                    uint gg = selColor.G;
+                    uint bb = selColor.B;
                     // Same packing as settyse: the dialog colour becomes opaque ARGB. For example
                     // R=255, G=0, B=0 gives 0xFFFF0000.
-                    uint rrggbb = (ROe << 16) + (GRee << 8) + BEE + 0xFF000000;
-                    m_pencolor = rrggbb;
-                    settyse((byte)ROe, (byte)GRee, (byte)BEE);
+                    m_pencolor = (rr << 16) + (gg << 8) + bb + 0xFF000000;
+                    settyse((byte)rr, (byte)gg, (byte)bb);
                         // m_zdyNum only ever counts upward on OK, so these reveals apply to the
                         // first three picks. Later picks go through the overwrite branch in
                         // settyse.
@@ -1211,12 +1210,11 @@ namespace CaptureScreenDemo
                 m_zdyNum += 1;
 
                 System.Drawing.Color selColor = diaog.Color;
-                uint ROe = selColor.R;
-                uint GRee = selColor.G;
-                uint BEE = selColor.B;
-                uint rrggbb = (ROe << 16) + (GRee << 8) + BEE + 0xFF000000;
-                m_pencolor = rrggbb;
-                settyse((byte)ROe, (byte)GRee, (byte)BEE);
+                uint rr = selColor.R;
+                uint gg = selColor.G;
+                uint bb = selColor.B;
+                m_pencolor = (rr << 16) + (gg << 8) + bb + 0xFF000000;
+                settyse((byte)rr, (byte)gg, (byte)bb);
                 if (m_zdyNum == 1)
                 {
                     BottomButton13.Visibility = Visibility.Visible;
