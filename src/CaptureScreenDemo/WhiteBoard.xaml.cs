@@ -306,8 +306,7 @@ namespace CaptureScreenDemo
         {
             isnow = false;
             int index = 0;
-            BitmapSource bimp= m_project.SaveData(showdlg, ref index, ispingsave);
-            if (bimp!=null)
+            if (m_project.SaveData(showdlg, ref index, ispingsave)!=null)
             {
                 if (index > 0)
                 {
@@ -353,8 +352,7 @@ namespace CaptureScreenDemo
 			// Only high contrast with a pure black or pure white desktop colour switches to a
 			// theme. Any other high-contrast desktop colour leaves the current theme and LangIndex
 			// as they are.
-			bool getHighContrast = System.Windows.Forms.SystemInformation.HighContrast;
-			if (getHighContrast) {
+			if (System.Windows.Forms.SystemInformation.HighContrast) {
 				System.Windows.Media.Color c = System.Windows.SystemColors.DesktopColor;
 				uint r = c.R;
 				uint g = c.G;
@@ -1019,9 +1017,9 @@ namespace CaptureScreenDemo
         }
 
 		public void settyse(byte r, byte g, byte b) {
-            uint rr = (uint)r;
-            uint gg = (uint)g;
-            uint bb = (uint)b;
+            uint rr = r;
+            uint gg = g;
+            uint bb = b;
 
             // Packs the channels as opaque ARGB with alpha in the top byte. For example r=0x12,
             // g=0x34, b=0x56 gives 0xFF123456. The check below compares against slot 13 only, so
@@ -1204,8 +1202,7 @@ namespace CaptureScreenDemo
             showselect(false);
             System.Windows.Forms.ColorDialog diaog = new System.Windows.Forms.ColorDialog();
             diaog.FullOpen = true;
-            System.Windows.Forms.DialogResult result = diaog.ShowDialog();
-            if (result == System.Windows.Forms.DialogResult.OK)
+            if (diaog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 m_zdyNum += 1;
 
@@ -1868,7 +1865,6 @@ namespace CaptureScreenDemo
 		/// becomes 640.
 		/// </summary>
 		public void linewz(FrameworkElement ui) {
-			double ActualWidth = this.ActualWidth;
 			ui.Margin = new Thickness(ui.Margin.Left / 1920 * ActualWidth, ui.Margin.Top, 0, 0);
 		}
 
@@ -1885,8 +1881,7 @@ namespace CaptureScreenDemo
 				xsizea = xsizeb;
 				GetScreenWith = GetScreenHigh;
 			}
-			double xsize = xsizea / GetScreenWith;
-			return xsize;
+			return xsizea / GetScreenWith;
 		}
 		/// <summary>
 		/// Scale of the larger screen side against the 1920-unit design width. For example 1280
@@ -1908,8 +1903,7 @@ namespace CaptureScreenDemo
 		/// gives about 5.3.
 		/// </summary>
 		public void setofffontsize(TextBlock ui) {
-			double xsize = returnScreenXS();
-			ui.FontSize = ui.FontSize / xsize * returnScreenXS1();
+			ui.FontSize = ui.FontSize / returnScreenXS() * returnScreenXS1();
 		}
 		/// <summary>
 		/// Layout values are authored for a 1920-wide design and scaled by ActualWidth/1920; at
@@ -1921,7 +1915,6 @@ namespace CaptureScreenDemo
 			if (uiParent != null) {
 				if (mode == 0) {
 					double ActualWidth = this.ActualWidth;
-					double uiLeft = ui.Margin.Left;
 					double uiRight = ui.Margin.Right * ActualWidth / 1920;
 					double uiTop = ui.Margin.Top * ActualWidth / 1920;
 					double uiBottom = ui.Margin.Bottom * ActualWidth / 1920;
@@ -1960,7 +1953,6 @@ namespace CaptureScreenDemo
 			}
 		}
 		private void WhiteBoard_OnLoaded(object sender, RoutedEventArgs e) {
-			double ActualWidth = this.ActualWidth;
 			m_whiorblk = true;
 			// The bottom bar height scales with a 1080-high design.
 			bottombg.Height = bottombg.ActualHeight * this.ActualHeight / 1080;
@@ -2208,8 +2200,7 @@ namespace CaptureScreenDemo
         /// </summary>
         private void stybuttondown_pen(object sender, StylusButtonEventArgs e)
         {
-            string sty = e.StylusDevice.Name;
-            if (sty == "Eraser")
+            if (e.StylusDevice.Name == "Eraser")
             {
                 if (!m_iseraser)
                  {
