@@ -63,11 +63,10 @@ namespace CaptureScreenDemo
             myapitest.ReleaseWhiteBoard();
             g_skect = new Sketch();
             NoteAPI.API_SetActiveNote(id);
-            int[] mTmpw = new int[10];
-            NoteAPI.API_GetInfo(id, mTmpw);
+            int[] info = new int[10];
+            NoteAPI.API_GetInfo(id, info);
             // [1] 是显示类型（白板的模式）
-            int m_Showtype = mTmpw[1];
-            g_skect.ShowSketch(id, m_Showtype);
+            g_skect.ShowSketch(id, info[1]);
             if (g_qipao != null)
             {
                 g_qipao.Hide();
