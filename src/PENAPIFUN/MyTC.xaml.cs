@@ -59,10 +59,10 @@ namespace PENAPIFUN
 
         private uint m_tctype = tctypeFile;
         private string m_fileName;
-        private uint m_FontSize = 15;
-        public uint m_FontColor = 0xFF0000FF;
-        private uint m_FontHJG = 10;
-        private string m_FontName = "simhei.ttf";
+        private uint m_FontSize = default_Font_Size;
+        public uint m_FontColor = default_Font_Color;
+        private uint m_FontHJG = default_Font_HJG;
+        private string m_FontName = default_FontName;
 
         public static BitmapSource m_imgSource;
 
@@ -690,7 +690,7 @@ namespace PENAPIFUN
                         new_draimg = new WriteableBitmap(dragw, nh, 96, 96, PixelFormats.Bgra32, null);
                         // The stride of 1200 bytes is 300 pixels times 4 bytes of Bgra32, so it
                         // must change together with dragw.
-                        new_draimg.WritePixels(new Int32Rect(0, 0, 300, nh), outbytes, 1200, 0);
+                        new_draimg.WritePixels(new Int32Rect(0, 0, dragw, nh), outbytes, 1200, 0);
 
                     }
 
