@@ -508,7 +508,7 @@ namespace PENAPIFUN
             }
         }
 
-        private void Img_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void frame_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // Stylus input also raises mouse events. isstylus makes that promoted mouse press skip
             // a second doMouseDown.
@@ -520,7 +520,7 @@ namespace PENAPIFUN
             isstylus = false;
         }
 
-        private void Img_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void frame_MouseUp(object sender, MouseButtonEventArgs e)
         {
             if (isstylus == false)
             {
@@ -528,7 +528,7 @@ namespace PENAPIFUN
             }
             isstylus = false;
         }
-        void item3_Click(object sender, EventArgs e)
+        void timer_Tick(object sender, EventArgs e)
         {
             if (text.Visibility == Visibility.Visible)
             {
@@ -577,7 +577,7 @@ namespace PENAPIFUN
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(1000);//一秒  
             this.Cursor = Cursors.IBeam;
-            timer.Tick += item3_Click;//声明  
+            timer.Tick += timer_Tick;//声明  
             timer.Start();
         } 
         
@@ -1075,12 +1075,12 @@ namespace PENAPIFUN
         public bool touchrota = false;
 		private bool istouch = false;
 		private bool isstylus = false;
-        private void image_ManipulationStarting(object sender, ManipulationStartingEventArgs e)//触摸开始
+        private void frame_ManipulationStarting(object sender, ManipulationStartingEventArgs e)//触摸开始
         {
             pushundo();
         }
 
-        private void image_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
+        private void frame_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
         {
             //触摸进行
             var ss = e.Manipulators.Count();
@@ -1116,7 +1116,7 @@ namespace PENAPIFUN
             m_isneedsave = m_canundo = true;
         }
 
-        private void image_ManipulationCompleted(object sender, ManipulationCompletedEventArgs e)//触摸结束
+        private void frame_ManipulationCompleted(object sender, ManipulationCompletedEventArgs e)//触摸结束
         {
             touchrota = false;
             pushundo();
