@@ -51,7 +51,7 @@ namespace PENAPIFUN
         private double mouseDownYscale2 = 1;
         private double m_angle = 0;
         private int m_tuchstate = 0;
-        private bool m_down4 = false;
+        private bool m_downhandle = false;
         private bool m_down = false;
         private Point mouseDownCent;
         private Point mouseDownPoint;
@@ -601,7 +601,7 @@ namespace PENAPIFUN
             // Presses outside the frame, or while a drag or resize is already running, do nothing
             // except the steps above.
             if (ptXYFram.X > 0 && ptXYFram.X < frame.ActualWidth
-                && ptXYFram.Y > 0 && ptXYFram.Y < frame.ActualHeight && !m_down4 && !m_down)
+                && ptXYFram.Y > 0 && ptXYFram.Y < frame.ActualHeight && !m_downhandle && !m_down)
             {
 
                 MyPenProject.fileaddress = m_fileName;
@@ -609,8 +609,8 @@ namespace PENAPIFUN
                 {
                     //进行缩放初始化设置
                     CaptureMouse();
-                    // m_down4 marks resize or rotate; m_tuchstate 1 is resize and 3 is rotate.
-                    m_down4 = true;
+                    // m_downhandle marks resize or rotate; m_tuchstate 1 is resize and 3 is rotate.
+                    m_downhandle = true;
                     item4_1.Visibility = Visibility.Hidden;
                     item4.Visibility = Visibility.Visible;
 
@@ -640,7 +640,7 @@ namespace PENAPIFUN
                     //进行旋转初始化设置
                     m_tuchstate = 3;
                     CaptureMouse();
-                    m_down4 = true;
+                    m_downhandle = true;
                     item5_1.Visibility = Visibility.Hidden;
                     item5.Visibility = Visibility.Visible;
 
@@ -743,10 +743,10 @@ namespace PENAPIFUN
                 timestart = false;
             }
             
-            if (m_down4)
+            if (m_downhandle)
             {
                 ReleaseMouseCapture();
-                m_down4 = false;
+                m_downhandle = false;
                 Cursor = Cursors.Arrow;
                 pushundo();
             }
@@ -770,7 +770,7 @@ namespace PENAPIFUN
             {
                 timer.Stop();
             }
-            if (m_down4)
+            if (m_downhandle)
             {
                 FrameworkElement fk = Parent as FrameworkElement;
                 var gte = frame.TransformToAncestor(fk);
@@ -982,7 +982,7 @@ namespace PENAPIFUN
 
         public void frame_MouseMove(object sender, MouseEventArgs e)
         {
-            if (m_down || m_down4)
+            if (m_down || m_downhandle)
             {
                 // A move seen with the button already released ends the gesture, so a release lost
                 // outside the control does not leave dragging on.
