@@ -699,12 +699,12 @@ namespace PENAPIFUN
                     var parentheight = panel.ActualHeight;
                     // After deletion, the size and angle come from the snapshot taken at
                     // mouse-down, so undo restores the pre-press geometry.
-                    var m_dw = m_mrd.m_dITTansformInfo[2] * parentwidth;
-                    var m_dh = m_mrd.m_dITTansformInfo[3] * parentheight;
+                    var dw = m_mrd.m_dITTansformInfo[2] * parentwidth;
+                    var dh = m_mrd.m_dITTansformInfo[3] * parentheight;
                     m_angle = m_mrd.m_dITTansformInfo[4];
 
-                    frame.Width = m_dw;
-                    frame.Height = m_dh;
+                    frame.Width = dw;
+                    frame.Height = dh;
 
                 }
                 else
@@ -847,15 +847,15 @@ namespace PENAPIFUN
                     // Text tiles resize uniformly. The axis with the smaller ratio drives both
                     // sides, and the font size is scaled by the same ratio so the text keeps its
                     // proportion to the frame.
-                    double m_s2 = (2 * ptXYFram.X - frame.ActualWidth) * mouseDownXscale2;
-                    if (m_s2 < min_frame_w) m_s2=min_frame_w;
-                    double m_s1 = m_s2 / frame.Width;
-                    double m_h2 = (2 * ptXYFram.Y - frame.ActualHeight) * mouseDownYscale2;
-                    if (m_h2 < min_frame_h) m_h2 = min_frame_h;
-                    double m_h1 = m_h2 / frame.Height;
-                    if (m_s1 >= m_h1)
+                    double neww = (2 * ptXYFram.X - frame.ActualWidth) * mouseDownXscale2;
+                    if (neww < min_frame_w) neww=min_frame_w;
+                    double wratio = neww / frame.Width;
+                    double newh = (2 * ptXYFram.Y - frame.ActualHeight) * mouseDownYscale2;
+                    if (newh < min_frame_h) newh = min_frame_h;
+                    double hratio = newh / frame.Height;
+                    if (wratio >= hratio)
                     {
-                        if (m_h1>=1)
+                        if (hratio>=1)
                         {
                             if (point1.X < haibyond || point2.X < haibyond || point3.X < haibyond || point4.X < haibyond || point1.X > fk.ActualWidth-haibyond ||
                             point2.X > fk.ActualWidth-haibyond || point3.X > fk.ActualWidth-haibyond || point4.X > fk.ActualWidth-haibyond)
@@ -868,10 +868,10 @@ namespace PENAPIFUN
                             }
 
                         }
-                        this.frame.Height = m_h2;
-                        this.frame.Width = this.frame.Width * m_h1;
+                        this.frame.Height = newh;
+                        this.frame.Width = this.frame.Width * hratio;
                         var x = text.FontSize;
-                        var x22 = x * m_h1;
+                        var x22 = x * hratio;
                         text.FontSize = x22;
                         // m_FontSize is truncated to uint, so repeated small shrinks can lose a
                         // point each time.
@@ -879,7 +879,7 @@ namespace PENAPIFUN
                     }
                     else
                     {
-                        if (m_s1>=1)
+                        if (wratio>=1)
                         {
                             if (point1.X < haibyond||point2.X < haibyond||point3.X < haibyond||point4.X < haibyond || point1.X > fk.ActualWidth-haibyond ||
     point2.X > fk.ActualWidth-haibyond||point3.X > fk.ActualWidth-haibyond||point4.X > fk.ActualWidth-haibyond)
@@ -892,10 +892,10 @@ namespace PENAPIFUN
                             }
                         }
 
-                        this.frame.Width = m_s2;
-                        this.frame.Height = this.frame.Height * m_s1;
+                        this.frame.Width = neww;
+                        this.frame.Height = this.frame.Height * wratio;
                         var x = text.FontSize;
-                        var x22 = x * m_s1;
+                        var x22 = x * wratio;
                         text.FontSize = x22;
                         m_FontSize = (uint)x22;
                     }
