@@ -76,8 +76,8 @@ namespace PENAPIFUN
             mr.m_dITTansformInfo = new double[20];
             mr.m_imgaddress = m_fileName;
 
-            var sizttt = SystemParameters.WorkArea; //获取主工作区屏幕大小
-            double scrWidth = sizttt.Width / 2;
+            var workArea = SystemParameters.WorkArea; //获取主工作区屏幕大小
+            double scrWidth = workArea.Width / 2;
             double scrHeight = SystemParameters.WorkArea.Height / 2;
 
             var panel = Parent as Grid;
@@ -95,8 +95,7 @@ namespace PENAPIFUN
             // work area is stored instead.
             if (ftwidth < min_frame_w) ftwidth = scrWidth;
             if (ftheight < min_frame_h) ftheight = scrHeight;
-            GeneralTransform gteStepl = null;
-            gteStepl = frame.TransformToAncestor(panel);
+            GeneralTransform gteStepl = frame.TransformToAncestor(panel);
             if (gteStepl != null)
             {
                 Point pointA;
@@ -292,8 +291,8 @@ namespace PENAPIFUN
         public void SetTCInfo(double[] dITTansforminfo, UInt32[] nTextFontInfo,
             string sfontname,string stext,BitmapSource imgSource,Grid gd)        {
 
-            var sizttt = SystemParameters.WorkArea; //获取主工作区屏幕大小
-            double scrWidth = sizttt.Width/2;
+            var workArea = SystemParameters.WorkArea; //获取主工作区屏幕大小
+            double scrWidth = workArea.Width/2;
             double scrHeight = SystemParameters.WorkArea.Height/2;
             if (gd == null)
             {
@@ -787,8 +786,7 @@ namespace PENAPIFUN
                 var l = getlen(pfk.X - mouseDownPoint.X,pfk.Y - mouseDownPoint.Y);
                 if (l > 20)
                 {
-                    var ggggg = getangle(pfk.X - mouseDownPoint.X, pfk.Y - mouseDownPoint.Y);
-                    var an = ggggg - (m_angle + 45);
+                    var an = getangle(pfk.X - mouseDownPoint.X, pfk.Y - mouseDownPoint.Y) - (m_angle + 45);
                     if (an < 0) an += 360;
                     if (an < 30 || an > 330 || (an > 150 && an < 210))
                     {
@@ -870,12 +868,11 @@ namespace PENAPIFUN
                         }
                         this.frame.Height = newh;
                         this.frame.Width = this.frame.Width * hratio;
-                        var x = text.FontSize;
-                        var x22 = x * hratio;
-                        text.FontSize = x22;
+                        var fontsize = text.FontSize * hratio;
+                        text.FontSize = fontsize;
                         // m_FontSize is truncated to uint, so repeated small shrinks can lose a
                         // point each time.
-                        m_FontSize = (uint)x22;
+                        m_FontSize = (uint)fontsize;
                     }
                     else
                     {
@@ -894,10 +891,9 @@ namespace PENAPIFUN
 
                         this.frame.Width = neww;
                         this.frame.Height = this.frame.Height * wratio;
-                        var x = text.FontSize;
-                        var x22 = x * wratio;
-                        text.FontSize = x22;
-                        m_FontSize = (uint)x22;
+                        var fontsize = text.FontSize * wratio;
+                        text.FontSize = fontsize;
+                        m_FontSize = (uint)fontsize;
                     }
                 }
                 m_isneedsave = m_canundo = true;
@@ -1083,14 +1079,14 @@ namespace PENAPIFUN
         private void frame_ManipulationDelta(object sender, ManipulationDeltaEventArgs e)
         {
             //触摸进行
-            var ss = e.Manipulators.Count();
+            var count = e.Manipulators.Count();
             // Single-finger manipulation is cancelled so it goes through the touch and mouse
             // handlers as a drag. Two or more fingers rotate and scale.
-            if (ss == 1)
+            if (count == 1)
             {
                 e.Cancel();
             }
-            if (ss > 1)
+            if (count > 1)
             {
                 touchrota = true;
                 item4.Visibility = Visibility.Hidden;
@@ -1147,8 +1143,7 @@ namespace PENAPIFUN
 
         private void tctouch_down(object sender, TouchEventArgs e)
         {
-            var pkt = e.GetTouchPoint(frame);
-            var temp = pkt.Position;
+            var temp = e.GetTouchPoint(frame).Position;
             // While a multi-touch rotation is running, new touches do not start a mouse-style
             // gesture.
             if (!touchrota)
@@ -1163,9 +1158,7 @@ namespace PENAPIFUN
         }
         public void frame_touchmove(object sender, TouchEventArgs e)
         {
-            var pkt = e.GetTouchPoint(frame);
-            var temp = pkt.Position;
-            doMouseMove(temp);
+            doMouseMove(e.GetTouchPoint(frame).Position);
         }
 
         private void tctouch_up(object sender, TouchEventArgs e)
