@@ -443,7 +443,7 @@ namespace CaptureScreenDemo
             {
                 String imageS = " C:\\Users\\DemoUser\\Pictures\\Camera Roll\\38dbb6fd5266d016091d702c952bd40735fa35a9.jpG";
                 if (m_project != null ) {
-                    m_project.AddFileTC1(imageS);
+                    m_project.AddFileTCPath(imageS);
                 }
                 isinew = 0;
             }else if (isinew==0)
@@ -681,7 +681,7 @@ namespace CaptureScreenDemo
                 NoteAPI.API_trackEvent(UMType, UMZhuJian, UMName, 0, UMContext, UMID, null, null);
             }
 
-            m_project.UnDoall();
+            m_project.ClearAll();
             backmenu.IsOpen = false;
         }
         public static bool m_whiorblk = false;

@@ -380,11 +380,11 @@ namespace PENAPIFUN
             dlg.Filter = "Pictures|*.png;*.jpg;*.jpeg;*.bmp;*.gif";
             if (dlg.ShowDialog() == true)
             {
-                AddFileTC1(dlg.FileName);
+                AddFileTCPath(dlg.FileName);
             }
         }
 
-        public void AddFileTC1(string imagePath)
+        public void AddFileTCPath(string imagePath)
         {
             //贴图用缓存目录里的副本：MyTC 撤销时会把图片写回贴图自己的文件，不能写到用户自己的文件
             Directory.CreateDirectory(App.g_gcpath);
@@ -449,7 +449,7 @@ namespace PENAPIFUN
         }
 
         //清空页面：笔画和贴图都去掉，清空本身也能撤销
-        public void UnDoall()
+        public void ClearAll()
         {
             if (m_activetc != null)
             {
