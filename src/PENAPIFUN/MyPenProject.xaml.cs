@@ -238,7 +238,7 @@ namespace PENAPIFUN
         {
             if (m_isstylus)
             {
-                m_pointdraw.MovePenDraw1(ToPixel(pt), dyali, m_drawline);
+                m_pointdraw.MovePenDrawPressure(ToPixel(pt), dyali, m_drawline);
             }
             else
             {

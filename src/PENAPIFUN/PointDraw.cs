@@ -29,7 +29,7 @@ namespace PENAPIFUN
         /// Pen settings are static, so all instances share them, and SetPenInfo must be called
         /// again after they change.
         /// </summary>
-        public static int m_PenMode = 1;//默认为钢笔正常模式
+        public static int m_PenMode = PenModeGB;//默认为钢笔正常模式
         public static int m_PenSize0 = 2;//XP笔固定尺寸
         public static int m_PenSize1 = 2;//DD笔固定尺寸
         public static int m_PenSize2 = 2;//马克笔固定尺寸
@@ -74,7 +74,7 @@ namespace PENAPIFUN
                 return m_line.MovePenDraw(pa, dyali, myd23d);
             }
         }
-        public int MovePenDraw1(Point pa, double dyali, myDrawLine myd23d)
+        public int MovePenDrawPressure(Point pa, double dyali, myDrawLine myd23d)
         {
             if (!IsD23D())
             {
@@ -82,11 +82,11 @@ namespace PENAPIFUN
             }
             if (PointDraw.m_PenMode == PointDraw.PenModeXP)
             {
-                return m_xp.movependraw1(pa, dyali, myd23d);
+                return m_xp.MovePenDrawPressure(pa, dyali, myd23d);
             }
             else
             {
-                return m_line.movependraw1(pa, dyali, myd23d);
+                return m_line.MovePenDrawPressure(pa, dyali, myd23d);
             }
         }
         public bool IsD23D()

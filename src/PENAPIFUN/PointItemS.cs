@@ -293,7 +293,7 @@ namespace PENAPIFUN
         /// Same as MovePenDraw, but it uses the pressure passed in as it is, with no speed
         /// smoothing.
         /// </summary>
-        public int movependraw1(Point pa, double dyali, myDrawLine myd23d)
+        public int MovePenDrawPressure(Point pa, double dyali, myDrawLine myd23d)
         {
             int ret = 0;
             {
