@@ -21,7 +21,7 @@ namespace PENAPIFUN
         private DateTime newtime, oldtime;
         private Point newpit, oldpit;
         private int m_tice = 0;
-        private int t = 0;
+        private int m_ptcount = 0;
         public void ClearOldpt()
         {
             newpt = null;
@@ -37,25 +37,24 @@ namespace PENAPIFUN
             if (oldpt == null) { return 0; }
             return 1;
         }
-        public int defaultDpiX = 96;
-        public int defaultDpiY = 96;
+        public int m_dpix = 96;
+        public int m_dpiy = 96;
         private List<PointItem> m_lineS = new List<PointItem>();
         public PointItemS(byte _clrColor, int _w, int _h, int dpix
             , int dpiy, bool isxp)
         {
             m_isxp = isxp;
-            if (defaultDpiX != dpix)
+            if (m_dpix != dpix)
             {
-                defaultDpiX = dpix;
+                m_dpix = dpix;
 
             }
-            if (defaultDpiY != dpiy)
+            if (m_dpiy != dpiy)
             {
-                defaultDpiY = dpiy;
+                m_dpiy = dpiy;
 
             }
             m_clrColor = _clrColor;
-            List<PointItem> ina = new List<PointItem>();
             resetwh(_w, _h, m_isxp);
         }
         public void resetwh(int w, int h, bool isxp)
@@ -71,12 +70,12 @@ namespace PENAPIFUN
                 // A change of this flag alone is enough to rebuild.
                 if (isxp)
                 {
-                    m_draimg = new WriteableBitmap(m_w, m_h, defaultDpiX, defaultDpiY,
+                    m_draimg = new WriteableBitmap(m_w, m_h, m_dpix, m_dpiy,
                     System.Windows.Media.PixelFormats.Pbgra32, null);
                 }
                 else
                 {
-                    m_draimg = new WriteableBitmap(m_w, m_h, defaultDpiX, defaultDpiY,
+                    m_draimg = new WriteableBitmap(m_w, m_h, m_dpix, m_dpiy,
                     System.Windows.Media.PixelFormats.Bgra32, null);
                 }
                 ClearData(true);
@@ -87,7 +86,7 @@ namespace PENAPIFUN
 
         public void ClearData(bool isset)
         {
-            UInt32 col = (UInt32)m_clrColor;
+            UInt32 col = m_clrColor;
             // Copies one byte into all four channels. With 255 every pixel becomes 0xFFFFFFFF, and
             // with 0 every pixel becomes fully transparent.
             col = (col << 24) + (col << 16) + (col << 8) + col;
@@ -172,8 +171,7 @@ namespace PENAPIFUN
         /// </summary>
         private double transdistopress(double dist)
         {
-            double transz = 0.253;//0.253
-            double a = transz;
+            double a = 0.253;
             double p = (Math.Sqrt((6 - a) * (6 - a) + 4 * a * dist) + a - 6);
             p = p / (2 * a);
             return p;
@@ -238,9 +236,9 @@ namespace PENAPIFUN
 
 
                     newpt.m_yali = dypress;
-                    // Until t is first set, the start point takes the same pressure, so the first
-                    // segment has an even width.
-                    if (t == 0)
+                    // Until m_ptcount is first set, the start point takes the same pressure, so the
+                    // first segment has an even width.
+                    if (m_ptcount == 0)
                     {
                         oldpt.m_yali = dypress;
                     }
@@ -264,7 +262,7 @@ namespace PENAPIFUN
                     oldtime = newtime;
                     oldpit = newpit;
                     oldpt.m_yali = newpt.m_yali;
-                    t++;
+                    m_ptcount++;
                     if (len1 > 1)
                     {
                         if (myd23d == null)
@@ -313,7 +311,7 @@ namespace PENAPIFUN
                 double cy = (oldpt.m_y - newpt.m_y) * m_h;
                 double len = cx * cx + cy * cy;
                 oldpt = newpt;
-                t++;
+                m_ptcount++;
                 if (len > 1)
                 {
                     if (myd23d == null)
