@@ -56,7 +56,7 @@ namespace PENAPIFUN
                 CaptureScreenDemo.LangUtils.Instance.LangIndex = 0;
             }
         }
-        private void Image1_OnMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void ShowdeskUse_OnMouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // Only a double click opens the note; single clicks are ignored.
             if (e.ClickCount == 2)
@@ -107,18 +107,18 @@ namespace PENAPIFUN
             }
         }
 
-        private void Image1_OnMouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        private void ShowdeskUse_OnMouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
             // The close button is shown only while the pointer is over the widget.
             CloseButton.Visibility = Visibility.Visible;
         }
 
-        private void Image1_OnMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
+        private void ShowdeskUse_OnMouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
             CloseButton.Visibility = Visibility.Hidden;
         }
 
-        private void CloseButton_OnMouseDown(object sender, RoutedEventArgs e)
+        private void CloseButton_OnClick(object sender, RoutedEventArgs e)
         {
             if (CaptureScreenDemo.WindowSetting.g_UserMun == 1)
             {
