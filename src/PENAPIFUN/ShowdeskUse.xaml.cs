@@ -34,19 +34,18 @@ namespace PENAPIFUN
         /// </summary>
         public void ChouseBorW()
         {
-            bool mIsHighContrast = System.Windows.Forms.SystemInformation.HighContrast;
-            if (mIsHighContrast)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 System.Windows.Media.Color tmpcolor = System.Windows.SystemColors.DesktopColor;
                 // The colour channels are bytes, so each value lies in 0 to 255.
-                uint red = (uint)tmpcolor.R;
-                uint red1 = (uint)tmpcolor.G;
-                uint red2 = (uint)tmpcolor.B;
-                if (red == 0 && red1 == 0 && red2 == 0)//black
+                uint red = tmpcolor.R;
+                uint green = tmpcolor.G;
+                uint blue = tmpcolor.B;
+                if (red == 0 && green == 0 && blue == 0)//black
                 {
                     CaptureScreenDemo.LangUtils.Instance.LangIndex = 1;
                 }
-                else if (red == 255 && red1 == 255 && red2 == 255)//white
+                else if (red == 255 && green == 255 && blue == 255)//white
                 {
                     CaptureScreenDemo.LangUtils.Instance.LangIndex = 2;
                 }
@@ -87,16 +86,13 @@ namespace PENAPIFUN
                     CaptureScreenDemo.NoteAPI.API_SetActiveNote(m_id);
                     int[] mTmpw = new int[10];
                     CaptureScreenDemo.NoteAPI.API_GetInfo(m_id, mTmpw);
-                    // The info array is read by position: index 1 is the show type, and indexes 3
-                    // and 4 go to the colour values, which are read but not used here. Indexes 0
-                    // and 2 are skipped.
+                    // The info array is read by position: index 1 is the show type. Indexes 0 and
+                    // 2 are skipped, and 3 and 4 hold the colour values, which are not needed here.
                     int position = 0;
                     position++;
-                    int m_Showtype = mTmpw[position++];
+                    int showtype = mTmpw[position++];
                     position++;
-                    int m_PColor = mTmpw[position++];
-                    int m_PColor1 = mTmpw[position++];
-                    CaptureScreenDemo.New_page.g_skect.ShowSketch(m_id, m_Showtype);
+                    CaptureScreenDemo.New_page.g_skect.ShowSketch(m_id, showtype);
                 }
                 // Hides the g_qipao window, if there is one, once the sketch is opened.
                 if(CaptureScreenDemo.New_page.g_qipao!=null)
@@ -159,10 +155,8 @@ namespace PENAPIFUN
                 CaptureScreenDemo.NoteAPI.API_GetInfo(m_id, mTmpw);
                 int position = 0;
                 position++;
-                int m_Showtype = mTmpw[position++]; position++;
-                int m_PColor = mTmpw[position++];
-                int m_PColor1 = mTmpw[position++];
-                CaptureScreenDemo.New_page.g_skect.ShowSketch(m_id, m_Showtype);
+                int showtype = mTmpw[position++]; position++;
+                CaptureScreenDemo.New_page.g_skect.ShowSketch(m_id, showtype);
             }
             if (CaptureScreenDemo.New_page.g_qipao != null)
             {
