@@ -436,12 +436,12 @@ namespace PENAPIFUN
                     Int32Rect rc = m_rdrect[rd];
                     m_rdrect.Remove(rd);
                     byte[] px = new byte[rc.Width * 4 * rc.Height];
-                    rd.m_BackBrush.CopyPixels(px, rc.Width * 4, 0);
+                    rd.m_backimg.CopyPixels(px, rc.Width * 4, 0);
                     m_draimg.WritePixels(new Int32Rect(0, 0, rc.Width, rc.Height), px, rc.Width * 4, rc.X, rc.Y);
                 }
-                else if (rd.m_BackBrush != null)
+                else if (rd.m_backimg != null)
                 {
-                    SetLineImg(rd.m_BackBrush);
+                    SetLineImg(rd.m_backimg);
                 }
                 m_isneedsave = true;
             }

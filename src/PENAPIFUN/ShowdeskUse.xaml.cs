@@ -199,11 +199,11 @@ namespace PENAPIFUN
 namespace CaptureScreenDemo
 {
     /// <summary>
-    /// Pairs a note id with its path; m_BackBrush starts null and is not set by the constructor.
+    /// Pairs a note id with its path; m_backimg starts null and is not set by the constructor.
     /// </summary>
     public class MyRDItem
     {
-        public System.Windows.Media.Imaging.BitmapSource m_BackBrush;
+        public System.Windows.Media.Imaging.BitmapSource m_backimg;
         public string m_path;
         public int m_id;
         public MyRDItem(string mpath, int _id)
@@ -213,12 +213,12 @@ namespace CaptureScreenDemo
 
         }
 
-        // 白板的撤销记录：m_BackBrush 是画笔前的页面，m_tc 是改动的贴图
+        // 白板的撤销记录：m_backimg 是画笔前的页面，m_tc 是改动的贴图
         public PENAPIFUN.MyTC m_tc;
         public MyRDItem(string mpath, System.Windows.Media.Imaging.BitmapSource back, PENAPIFUN.MyTC tc, int _id)
         {
             this.m_path = mpath;
-            this.m_BackBrush = back;
+            this.m_backimg = back;
             this.m_tc = tc;
             this.m_id = _id;
         }
