@@ -18,7 +18,7 @@ namespace CaptureScreenDemo
     public partial class FullCapturewin : Window
     {
         private int m_slmun;
-        private int m_cunt = 5;
+        private int m_thickness = 5;
         public DispatcherTimer m_timercapture;
         public static int g_showcopywin;
         public static int g_juxingcopywin;
@@ -47,17 +47,17 @@ namespace CaptureScreenDemo
 
             if (m_slmun < 5)
             {
-                Myborder.BorderThickness = new Thickness(m_cunt = m_cunt + 5);
+                Myborder.BorderThickness = new Thickness(m_thickness = m_thickness + 5);
                 return;
             }
 
             if (m_slmun >= 5 && m_slmun < 10)           //结束标识
             {
-                Myborder.BorderThickness = new Thickness(m_cunt = m_cunt - 5);
+                Myborder.BorderThickness = new Thickness(m_thickness = m_thickness - 5);
                 return;
             }
 
-            m_cunt = 5;
+            m_thickness = 5;
             m_slmun = 0;
             // 释放定时器
             if (m_timercapture != null)
@@ -67,14 +67,14 @@ namespace CaptureScreenDemo
                 m_timercapture = null;
             }
             this.Close();
-            MYAPI aaa = new MYAPI();
-            int sss = aaa.GetScreenOrientation();
+            MYAPI api = new MYAPI();
+            int orientation = api.GetScreenOrientation();
 
             Bitmap bitmap = HelperMethods.GetScreenSnapshot();
             BitmapSource image = HelperMethods.ToBitmapSourcerect(bitmap);
             bitmap.Dispose();
 
-            if (sss == 1)
+            if (orientation == (int)System.Windows.Forms.ScreenOrientation.Angle90)
             {
                 RenderTargetBitmap bmp = new RenderTargetBitmap(image.PixelHeight, image.PixelWidth, 96, 96, PixelFormats.Pbgra32);
                 double w = image.PixelHeight, h = image.PixelWidth;
@@ -85,12 +85,12 @@ namespace CaptureScreenDemo
                     RotateTransform rt = new RotateTransform(-90);
                     TranslateTransform t2 = new TranslateTransform(image.PixelHeight / 2, image.PixelWidth / 2);
                     //创建旋转容器，旋转容器中的对象都会旋转
-                    TransformGroup mspetTransform = new TransformGroup();
-                    mspetTransform.Children.Add(t1);
-                    mspetTransform.Children.Add(rt);
-                    mspetTransform.Children.Add(t2);
+                    TransformGroup rotateGroup = new TransformGroup();
+                    rotateGroup.Children.Add(t1);
+                    rotateGroup.Children.Add(rt);
+                    rotateGroup.Children.Add(t2);
 
-                    dc.PushTransform(mspetTransform);
+                    dc.PushTransform(rotateGroup);
                     dc.DrawImage(image, new Rect(0, 0, h, w));
 
                     dc.Pop();
@@ -99,7 +99,7 @@ namespace CaptureScreenDemo
 
                 image = bmp;
             }
-            else if (sss == 3)
+            else if (orientation == (int)System.Windows.Forms.ScreenOrientation.Angle270)
             {
                 RenderTargetBitmap bmp = new RenderTargetBitmap(image.PixelHeight, image.PixelWidth, 96, 96, PixelFormats.Pbgra32);
                 double w = image.PixelHeight, h = image.PixelWidth;
@@ -110,12 +110,12 @@ namespace CaptureScreenDemo
                     RotateTransform rt = new RotateTransform(90);
                     TranslateTransform t2 = new TranslateTransform(image.PixelHeight / 2, image.PixelWidth / 2);
                     //创建旋转容器，旋转容器中的对象都会旋转
-                    TransformGroup mspetTransform = new TransformGroup();
-                    mspetTransform.Children.Add(t1);
-                    mspetTransform.Children.Add(rt);
-                    mspetTransform.Children.Add(t2);
+                    TransformGroup rotateGroup = new TransformGroup();
+                    rotateGroup.Children.Add(t1);
+                    rotateGroup.Children.Add(rt);
+                    rotateGroup.Children.Add(t2);
 
-                    dc.PushTransform(mspetTransform);
+                    dc.PushTransform(rotateGroup);
                     dc.DrawImage(image, new Rect(0, 0, h, w));
 
                     dc.Pop();
@@ -130,44 +130,44 @@ namespace CaptureScreenDemo
                 New_page.g_skect = null;
             }
             New_page.g_skect = new Sketch();
-            var myaaa = new StringBuilder(260);
-            NoteAPI.API_GetPicSavePath(myaaa);
-            String mmmm = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
-            String ssssss = null;
-            if (mmmm == myaaa.ToString())
+            var sbpath = new StringBuilder(260);
+            NoteAPI.API_GetPicSavePath(sbpath);
+            String picturesPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
+            String picSavePath = null;
+            if (picturesPath == sbpath.ToString())
             {
-                if (!Directory.Exists(myaaa + "\\SuperPencil_capture"))
+                if (!Directory.Exists(sbpath + "\\SuperPencil_capture"))
                 {
                     try
                     {
-                        Directory.CreateDirectory(myaaa + "\\SuperPencil_capture");
+                        Directory.CreateDirectory(sbpath + "\\SuperPencil_capture");
                     }
                     catch (IOException ioe)
                     {
                         MessageBox.Show(ioe.Message);
                     }
                 }
-                ssssss = myaaa + "\\SuperPencil_capture";
+                picSavePath = sbpath + "\\SuperPencil_capture";
             }
             else
             {
-                ssssss = myaaa.ToString();
+                picSavePath = sbpath.ToString();
             }
-            if (!Directory.Exists(ssssss))
+            if (!Directory.Exists(picSavePath))
             {
-                ssssss = mmmm + "\\SuperPencil_capture";
-                if (!Directory.Exists(mmmm + "\\SuperPencil_capture"))
+                picSavePath = picturesPath + "\\SuperPencil_capture";
+                if (!Directory.Exists(picturesPath + "\\SuperPencil_capture"))
                 {
                     try
                     {
-                        Directory.CreateDirectory(mmmm + "\\SuperPencil_capture");
+                        Directory.CreateDirectory(picturesPath + "\\SuperPencil_capture");
                     }
                     catch (IOException ioe)
                     {
                         MessageBox.Show(ioe.Message);
                     }
                 }
-                NoteAPI.API_SetPicSavePath(ssssss);
+                NoteAPI.API_SetPicSavePath(picSavePath);
             }
             string date1 = DateTime.Now.ToString();
             string photoname = null;
@@ -189,7 +189,7 @@ namespace CaptureScreenDemo
             }
             System.Drawing.Bitmap bitmap1;
             bitmap1 = NoteAPI.WpfBitmapSourceToBitmap(image);
-            bitmap1.Save(ssssss + "\\" + photoname + ".png", System.Drawing.Imaging.ImageFormat.Png);
+            bitmap1.Save(picSavePath + "\\" + photoname + ".png", System.Drawing.Imaging.ImageFormat.Png);
             bitmap1.Dispose();
             Clipboard.SetImage(image);
             New_page.g_skect.ShowSketch(0, 2, image, null);
@@ -197,9 +197,9 @@ namespace CaptureScreenDemo
             if (g_showcopywin < 2)
             {
                 NoteAPI.API_WritePrivateProfileString("main", "CopyMessMun", g_showcopywin.ToString());
-                var aaaaa = new CopyMessageWin();
-                aaaaa.Owner = New_page.g_skect;
-                aaaaa.Show();
+                var copywin = new CopyMessageWin();
+                copywin.Owner = New_page.g_skect;
+                copywin.Show();
             }
             else 
             {
