@@ -90,23 +90,23 @@ namespace CaptureScreenDemo
         /// </summary>
         public static void Save(System.Drawing.Bitmap bmp, int mode)
         {
-            var myaaa = new StringBuilder(260);
-            NoteAPI.API_GetPicSavePath(myaaa);
-            String mmmm = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-            String ssssss = myaaa.ToString();
+            var sbpath = new StringBuilder(260);
+            NoteAPI.API_GetPicSavePath(sbpath);
+            String picturesPath = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+            String picSavePath = sbpath.ToString();
             // 截图路径是“图片”文件夹时放在它下面的 SuperPencil_capture；路径不存在时改用这个文件夹并记下
-            if (mmmm == ssssss)
+            if (picturesPath == picSavePath)
             {
-                ssssss = mmmm + "\\SuperPencil_capture";
+                picSavePath = picturesPath + "\\SuperPencil_capture";
             }
-            else if (!Directory.Exists(ssssss))
+            else if (!Directory.Exists(picSavePath))
             {
-                ssssss = mmmm + "\\SuperPencil_capture";
-                NoteAPI.API_SetPicSavePath(ssssss);
+                picSavePath = picturesPath + "\\SuperPencil_capture";
+                NoteAPI.API_SetPicSavePath(picSavePath);
             }
-            Directory.CreateDirectory(ssssss);
+            Directory.CreateDirectory(picSavePath);
             string photoname = DateTime.Now.ToString().Replace("/", "").Replace(":", "").Replace(" ", "");
-            bmp.Save(ssssss + "\\" + photoname + ".png", System.Drawing.Imaging.ImageFormat.Png);
+            bmp.Save(picSavePath + "\\" + photoname + ".png", System.Drawing.Imaging.ImageFormat.Png);
         }
     }
 }
