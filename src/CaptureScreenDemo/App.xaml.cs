@@ -33,7 +33,7 @@ namespace CaptureScreenDemo
         }
 
         static Mutex mutex;
-        public SurpenHide m_h;
+        public SurpenHide m_hidewin;
         public static string g_gcpath = null;
         public static int g_fristapp = 2;
 
@@ -274,9 +274,9 @@ namespace CaptureScreenDemo
             if (WindowSetting.g_UserMun == 1)
             {
                 String APPID = "YOUR_APPCENTER_APP_ID";//申请到的AppCenter应用id
-                var semester = "1.X"; // 申请到的AppCenter应用version
+                var version = "1.X"; // 申请到的AppCenter应用version
                 var source = "SuperPencil";
-                NoteAPI.API_initialize(APPID,source,semester); // 用户自定义的嵌入用户行为数据分析的函数
+                NoteAPI.API_initialize(APPID,source,version); // 用户自定义的嵌入用户行为数据分析的函数
 
                 string cate = "App";
                 string act = "App_starts";
@@ -288,13 +288,13 @@ namespace CaptureScreenDemo
             StringBuilder sbs2 = new StringBuilder(260);
             NoteAPI.API_GetPicSavePath(sbs2);
 
-            string wenzhuangPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
+            string picturesPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
 
             string picSavePath = null;
 
             // When the saved path is the Pictures folder itself, captures go into a
             // SuperPencil_capture subfolder rather than the folder root.
-            if (wenzhuangPath == sbs2.ToString())
+            if (picturesPath == sbs2.ToString())
             {
                 if (!Directory.Exists(sbs2.ToString() + "\\SuperPencil_capture"))
                 {
@@ -320,13 +320,13 @@ namespace CaptureScreenDemo
             // as access denied, still propagate.
             if (!Directory.Exists(picSavePath))
             {
-                picSavePath = wenzhuangPath + "\\SuperPencil_capture";
+                picSavePath = picturesPath + "\\SuperPencil_capture";
                 //modify Error for C:
-                if (!Directory.Exists(wenzhuangPath + "\\SuperPencil_capture"))
+                if (!Directory.Exists(picturesPath + "\\SuperPencil_capture"))
                 {
                     try
                     {
-                        Directory.CreateDirectory(wenzhuangPath + "\\SuperPencil_capture");
+                        Directory.CreateDirectory(picturesPath + "\\SuperPencil_capture");
                     }
                     catch (IOException ex)
                     {
@@ -415,11 +415,11 @@ namespace CaptureScreenDemo
             // 奇怪问题：如果是第一次安装，用借口删除掉隐藏的窗口会出现奇怪的问题！
             // 如果接受不删除会报窗体异常。
 
-            m_h = new SurpenHide();
+            m_hidewin = new SurpenHide();
             // Show followed by Hide creates the helper window's native handle while leaving it
             // invisible.
-            m_h.Show();
-            m_h.Hide();
+            m_hidewin.Show();
+            m_hidewin.Hide();
 
             // 第一次启动时打开用户引导（frist 已在上面写好，以后不再打开）
             if (g_fristapp == 1)
