@@ -95,9 +95,8 @@ namespace CaptureScreenDemo
         {
             StringBuilder strnum = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", strnum);
-            string g_appnumstr = strnum.ToString();
             // Convert.ToInt32 throws on a non-numeric appnum, and nothing here catches it.
-            WindowSetting.g_appnum = Convert.ToInt32(g_appnumstr);
+            WindowSetting.g_appnum = Convert.ToInt32(strnum.ToString());
 
             int newappnum = 0;
             List<mysettingdata> newlst = new List<mysettingdata>();
@@ -155,10 +154,9 @@ namespace CaptureScreenDemo
         {
             double screenWidthF = System.Windows.SystemParameters.PrimaryScreenWidth; // 屏幕宽度
             double screenHeightF = System.Windows.SystemParameters.PrimaryScreenHeight; // 屏幕高度
-            double fylW = (double)System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            double fylH = (double)System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
-            double scaleX = fylW / screenWidthF; // 宽度缩放比例
-            return scaleX;
+            double fylW = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
+            double fylH = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
+            return fylW / screenWidthF; // 宽度缩放比例
         }
 
         private void Startdemo(object sender, StartupEventArgs e)
@@ -246,13 +244,11 @@ namespace CaptureScreenDemo
 
             StringBuilder sb = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "CopyMessMun", "0", sb);
-            string verstr = sb.ToString();
-            FullCapturewin.g_showcopywin = Convert.ToInt32(verstr);
+            FullCapturewin.g_showcopywin = Convert.ToInt32(sb.ToString());
 
             StringBuilder sb1 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "juxingCopyMessMun", "0", sb1);
-            string verstr1 = sb1.ToString();
-            FullCapturewin.g_juxingcopywin = Convert.ToInt32(verstr1);
+            FullCapturewin.g_juxingcopywin = Convert.ToInt32(sb1.ToString());
 
             StringBuilder sb2 = new StringBuilder(260);
             // Users of any language but en-US get usage tracking on by default ("1"), and en-US
@@ -267,8 +263,7 @@ namespace CaptureScreenDemo
             }
 
 
-            string verstr2 = sb2.ToString();
-            WindowSetting.g_UserMun = Convert.ToInt32(verstr2);
+            WindowSetting.g_UserMun = Convert.ToInt32(sb2.ToString());
 
             // Appcentor测试用户
             if (WindowSetting.g_UserMun == 1)
@@ -339,20 +334,17 @@ namespace CaptureScreenDemo
 
             StringBuilder sb4 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "IsZdGx", "0", sb4);
-            string verstr4 = sb4.ToString();
-            WindowSetting.g_isupdata = Convert.ToInt32(verstr4);
+            WindowSetting.g_isupdata = Convert.ToInt32(sb4.ToString());
 
             StringBuilder sb5 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "IsQiPaoXiFu", "1", sb5);
-            string verstr5 = sb5.ToString();
-            WindowSetting.g_BubbleXiFu = Convert.ToInt32(verstr5);
+            WindowSetting.g_BubbleXiFu = Convert.ToInt32(sb5.ToString());
 
             // 应用路径
             NewSettingData();
             StringBuilder sb3 = new StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", sb3);
-            string verstr3 = sb3.ToString();
-            WindowSetting.g_appnum = Convert.ToInt32(verstr3);
+            WindowSetting.g_appnum = Convert.ToInt32(sb3.ToString());
 
             int[] szmun = new int[2];
             int bfskzm = 0;
