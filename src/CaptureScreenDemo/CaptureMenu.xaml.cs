@@ -194,11 +194,9 @@ namespace CaptureScreenDemo
                 oldscreeb = g_actualscreenWidth / g_screenWidth;
             }
 
-            double top, left, bom, right;
-            // From here on, "left" holds the scaled Top and "top" holds the scaled Left.
-            // drawingRect and API_RectRoiInWnd take them in that order.
-            left = MaskCanvas.selectrect.Top * oldscreeb;
-            top = MaskCanvas.selectrect.Left * oldscreeb;
+            double left, top, bom, right;
+            top = MaskCanvas.selectrect.Top * oldscreeb;
+            left = MaskCanvas.selectrect.Left * oldscreeb;
             bom = MaskCanvas.selectrect.Bottom * oldscreeb;
             right = MaskCanvas.selectrect.Right * oldscreeb;
 
@@ -217,7 +215,7 @@ namespace CaptureScreenDemo
                     96, 96, PixelFormats.Bgra32, null);
             }
             //得到裁剪之后的图片，之前全屏截图的范围存放在 MaskWindow.snapshot 中。
-            Rect drawingRect = new Rect(top, left, right - top, bom - left);
+            Rect drawingRect = new Rect(left, top, right - left, bom - top);
 
             var selectImg = MaskWindow.CopyFromScreenSnapshot(drawingRect);
 
@@ -232,8 +230,8 @@ namespace CaptureScreenDemo
                     byte[] screendate =
                         NoteAPI.api_bitmaptobytes(HelperMethods.ToBitmapSource(MaskWindow.screenSnapshot));
                     NoteAPI.API_RectRoiInWnd(screendate, screendate.Length, MaskWindow.screenSnapshot.Width,
-                        MaskWindow.screenSnapshot.Height, (int) top,
-                        (int) left, (int) drawingRect.Width, (int) drawingRect.Height, 2);
+                        MaskWindow.screenSnapshot.Height, (int) left,
+                        (int) top, (int) drawingRect.Width, (int) drawingRect.Height, 2);
                     // Bgra32 takes 4 bytes per pixel, so the stride is width*4. For example, a
                     // width of 1920 gives 7680 bytes per row.
                     g_draimg.WritePixels(
@@ -254,8 +252,8 @@ namespace CaptureScreenDemo
                     byte[] screendate =
                         NoteAPI.api_bitmaptobytes(HelperMethods.ToBitmapSource(MaskWindow.screenSnapshot));                   
                     NoteAPI.API_RectRoiInWnd(screendate, screendate.Length, MaskWindow.screenSnapshot.Width,
-                        MaskWindow.screenSnapshot.Height, (int)top,
-                        (int)left, (int)drawingRect.Width, (int)drawingRect.Height, 1);
+                        MaskWindow.screenSnapshot.Height, (int)left,
+                        (int)top, (int)drawingRect.Width, (int)drawingRect.Height, 1);
 
                     g_draimg.WritePixels(
                         new Int32Rect(0, 0, MaskWindow.screenSnapshot.Width, MaskWindow.screenSnapshot.Height),
