@@ -17,7 +17,7 @@ namespace CaptureScreenDemo
         /// Static, so the shape choice is shared by every menu instance. save() always resets it to
         /// 1, so each new capture starts as a rectangle.
         /// </summary>
-        private static int m_ElliOrRect = 1; //矩形框为1，椭圆为2
+        private static int g_ElliOrRect = 1; //矩形框为1，椭圆为2
         public static bool m_freeqx = false;
         private MaskCanvas m_maskcav;
         private String[] mm_num = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10" }; //菜单选项
@@ -107,7 +107,7 @@ namespace CaptureScreenDemo
         /// </summary>
         private void DrawEllipse()
         {
-            m_ElliOrRect = 2;
+            g_ElliOrRect = 2;
             m_maskcav.selectionBorder.Stroke = null;
             m_maskcav.indicator.BorderBrush = null;
             m_maskcav.indicator.quxiaoyuandian();
@@ -141,7 +141,7 @@ namespace CaptureScreenDemo
 
         private void DrawRect()
         {
-            m_ElliOrRect = 1;
+            g_ElliOrRect = 1;
             m_maskcav.selectionBorder.Stroke = Config.SelectionBorderBrush;
             m_maskcav.indicator.BorderBrush = Config.SelectionBorderBrush;
             m_maskcav.indicator.xianshiyuandian();
@@ -179,19 +179,19 @@ namespace CaptureScreenDemo
                 New_page.g_qipao.Hide();
                 WACOMDLL.api_setTicks(100);
             }
-            double g_screenWidth, g_screenHeight;
-            g_screenWidth = SystemParameters.PrimaryScreenWidth;
-            g_screenHeight = SystemParameters.PrimaryScreenHeight;
-            double g_actualscreenWidth, g_actualscreenHeight;
-            g_actualscreenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            g_actualscreenHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
+            double screenWidth, screenHeight;
+            screenWidth = SystemParameters.PrimaryScreenWidth;
+            screenHeight = SystemParameters.PrimaryScreenHeight;
+            double actualscreenWidth, actualscreenHeight;
+            actualscreenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
+            actualscreenHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
             double oldscreeb = 1;
             // The scale is applied only when both width and height differ between
             // device-independent units and physical pixels. For example, 1920 pixels over 1280
             // units gives 1.5.
-            if (g_screenWidth != g_actualscreenWidth && g_screenHeight != g_actualscreenHeight)
+            if (screenWidth != actualscreenWidth && screenHeight != actualscreenHeight)
             {
-                oldscreeb = g_actualscreenWidth / g_screenWidth;
+                oldscreeb = actualscreenWidth / screenWidth;
             }
 
             double left, top, bom, right;
@@ -222,9 +222,9 @@ namespace CaptureScreenDemo
             // The last argument to API_RectRoiInWnd is 2 for the ellipse and 1 for the rectangle.
             // The ellipse branch saves the full-size g_draimg, while the rectangle branch saves
             // the cropped selectImg.
-            if (m_ElliOrRect == 2)
+            if (g_ElliOrRect == 2)
             {
-                m_ElliOrRect = 1;
+                g_ElliOrRect = 1;
                 if (MaskWindow.screenSnapshot != null)
                 {
                     byte[] screendate =
@@ -246,7 +246,7 @@ namespace CaptureScreenDemo
             }
             else
             {
-                m_ElliOrRect = 1;
+                g_ElliOrRect = 1;
                 if (MaskWindow.screenSnapshot != null)
                 {
                     byte[] screendate =
@@ -307,9 +307,9 @@ namespace CaptureScreenDemo
             {
                 NoteAPI.API_WritePrivateProfileString("main", "juxingCopyMessMun",
                     FullCapturewin.g_juxingcopywin.ToString());
-                var wingg = new CopyMessageWin();
-                wingg.Owner = New_page.g_skect;
-                wingg.Show();
+                var copywin = new CopyMessageWin();
+                copywin.Owner = New_page.g_skect;
+                copywin.Show();
             }
             else
             {
@@ -381,8 +381,7 @@ namespace CaptureScreenDemo
         {
             double prisWidh = SystemParameters.PrimaryScreenWidth;
             double g_actualscreenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            double oldscreeb2 = prisWidh / 2880.0;
-            return oldscreeb2;  
+            return prisWidh / 2880.0;  
         }
 
         //新设置界面缩放
