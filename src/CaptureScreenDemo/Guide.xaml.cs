@@ -100,22 +100,22 @@ namespace CaptureScreenDemo
             guide4.Foreground = m_mycolor;
             guide5.Foreground = m_mycolor;
             guide6.Foreground = m_mycolor;
-            button1.Foreground = Brushes.White;
+            donebutton.Foreground = Brushes.White;
         }
 
 
         private void changeWhite()
         {
             
-            button1.Foreground = Brushes.White;
+            donebutton.Foreground = Brushes.White;
         }
 
         private void changeBlack()
         {
             guide1.Foreground = Brushes.Black;
-            button1.Foreground = Brushes.Black;
+            donebutton.Foreground = Brushes.Black;
         }
-        private void ImageButton1_Click(object sender, RoutedEventArgs e)
+        private void closebutton_Click(object sender, RoutedEventArgs e)
         {
             // Close does not end this method. Tracking and the counter reset still run, after
             // Closed has already removed the preference handler.
@@ -141,7 +141,7 @@ namespace CaptureScreenDemo
             mediaguide.Play();
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromMilliseconds(1000);
-            timer.Tick += timer1_Tick;
+            timer.Tick += timer_Tick;
             timer.Start();
         }
 
@@ -294,7 +294,7 @@ namespace CaptureScreenDemo
                 }
                 timer1 = new DispatcherTimer();
                 timer1.Interval = TimeSpan.FromMilliseconds(800);
-                timer1.Tick += timer2_Tick;
+                timer1.Tick += timer1_Tick;
                 timer1.Start();
             }
             if (num == 2)
@@ -332,7 +332,7 @@ namespace CaptureScreenDemo
                 }
                 timer2 = new DispatcherTimer();
                 timer2.Interval = TimeSpan.FromMilliseconds(1500);
-                timer2.Tick += timer3_Tick;
+                timer2.Tick += timer2_Tick;
                 timer2.Start();
             }
             if (num == 3)
@@ -371,7 +371,7 @@ namespace CaptureScreenDemo
                     }
                     timer3 = new DispatcherTimer();
                     timer3.Interval = TimeSpan.FromMilliseconds(1500);
-                    timer3.Tick += timer4_Tick;
+                    timer3.Tick += timer3_Tick;
                     timer3.Start();
                 
             }
@@ -379,29 +379,27 @@ namespace CaptureScreenDemo
         }
 
         /// <summary>
-        /// Tick handler names are offset from the timer names: timer4_Tick serves timer3,
-        /// timer3_Tick serves timer2, timer2_Tick serves timer1 and timer1_Tick serves timer. Each
-        /// handler stops its own timer, so captions show once per page visit.
+        /// Each handler stops its own timer, so captions show once per page visit.
         /// </summary>
-        private void timer4_Tick(object sender, EventArgs e)
+        private void timer3_Tick(object sender, EventArgs e)
         {
             guide6.Visibility = Visibility.Visible;
             timer3.Stop();
         }
-        private void timer3_Tick(object sender, EventArgs e)
+        private void timer2_Tick(object sender, EventArgs e)
         {
             guide5.Visibility = Visibility.Visible;
             guide51.Visibility = Visibility.Visible;
             timer2.Stop();
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void timer_Tick(object sender, EventArgs e)
         {
             guide1.Visibility = Visibility.Visible;
             guide2.Visibility = Visibility.Visible;
             timer.Stop();
         }
-        private void timer2_Tick(object sender, EventArgs e)
+        private void timer1_Tick(object sender, EventArgs e)
         {
             guide4.Visibility = Visibility.Visible;
             timer1.Stop();
@@ -439,7 +437,7 @@ namespace CaptureScreenDemo
             NoteAPI.setCanvasNewWay(bk, 0);
             NoteAPI.setCanvasNewWay(Image2, 1);
             NoteAPI.setCanvasNewWay(ImageButtonclo, 1);
-            NoteAPI.setCanvasNewWay(ImageButton1, 1);
+            NoteAPI.setCanvasNewWay(closebutton, 1);
 
             NoteAPI.setCanvasNewWay(leftbutton, 1);
             NoteAPI.setCanvasNewWay(rightbutton, 1);
@@ -465,9 +463,9 @@ namespace CaptureScreenDemo
             NoteAPI.setCanvasNewWay(guide6, 1);
             setofffontsize(guide6);
             NoteAPI.setCanvasNewWay(mediaguide1, 1);
-            NoteAPI.setCanvasNewWay(button1, 1);
+            NoteAPI.setCanvasNewWay(donebutton, 1);
             // Same scaling as setofffontsize, applied once at load.
-            button1.FontSize = button1.FontSize * xsn;
+            donebutton.FontSize = donebutton.FontSize * xsn;
 
             // The guide opens on page 0, where there is nothing to go back to.
             leftbutton.Visibility = Visibility.Hidden;
