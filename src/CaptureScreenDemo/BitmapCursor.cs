@@ -25,9 +25,7 @@ namespace CaptureScreenDemo
         public static Cursor CreateBmpCursor(Bitmap cursorBitmap)
         {
             BitmapCursor cursor = new BitmapCursor(cursorBitmap);
-            var returnvalue =
-                CursorInteropHelper.Create(cursor);
-            return returnvalue;
+            return CursorInteropHelper.Create(cursor);
         }
 
         protected BitmapCursor(Bitmap cursorBitmap)

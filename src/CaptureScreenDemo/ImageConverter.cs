@@ -22,11 +22,9 @@ namespace CaptureScreenDemo
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var imageSource = new BitmapImage(
+            return new BitmapImage(
                 new Uri(
                     string.Format("pack://application:,,,/SuperPencil;component/Images/{1}/{0}", parameter, LangUtils.Instance.LangIndex), UriKind.Absolute));
-
-            return imageSource; 
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
