@@ -2472,7 +2472,7 @@ namespace CaptureScreenDemo
                 TextBlockfenxiangtwd.Visibility = Visibility.Visible;
             }
         }
-        private void ImageButton1_OnClick(object sender, RoutedEventArgs e)
+        private void Xinlanglogout_OnClick(object sender, RoutedEventArgs e)
         {
             if (Sharelist._WebXinlangWin != null)
             {
@@ -2485,7 +2485,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(1);
             }
         }
-        private void ImageButton2_OnClick(object sender, RoutedEventArgs e)
+        private void Xinlanglogin_OnClick(object sender, RoutedEventArgs e)
         {
             Sharelist.clickxinlang(null, null);
             if (Sharelist._WebXinlangWin._islogin == true)
@@ -2493,7 +2493,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(2);
             }
         }
-        private void ImageButton3_OnClick(object sender, RoutedEventArgs e)
+        private void RenRenlogout_OnClick(object sender, RoutedEventArgs e)
         {
             if (Sharelist._WebRenRen != null)
             {
@@ -2504,7 +2504,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(3);
             }
         }
-        private void ImageButton4_OnClick(object sender, RoutedEventArgs e)
+        private void RenRenlogin_OnClick(object sender, RoutedEventArgs e)
         {
             Sharelist.clickrenren(null, null);
             if (Sharelist._WebRenRen._islogin == true)
@@ -2512,7 +2512,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(4);
             }
         }
-        private void ImageButton5_OnClick(object sender, RoutedEventArgs e)
+        private void Facebooklogout_OnClick(object sender, RoutedEventArgs e)
         {
             if (Sharelist._WedFacebookWin != null)
             {
@@ -2523,7 +2523,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(5);
             }
         }
-        private void ImageButton6_OnClick(object sender, RoutedEventArgs e)
+        private void Facebooklogin_OnClick(object sender, RoutedEventArgs e)
         {
             Sharelist.clickfacebook(null, null);
             if (Sharelist._WedFacebookWin._islogin == true)
@@ -2531,7 +2531,7 @@ namespace CaptureScreenDemo
                 ChouseHiddenAndVisible(6);
             }
         }
-        private void ImageButton7_OnClick(object sender, RoutedEventArgs e)
+        private void Twitterlogout_OnClick(object sender, RoutedEventArgs e)
         {
 
             if (Sharelist._WebTwitterWin != null)
@@ -2545,7 +2545,7 @@ namespace CaptureScreenDemo
 
 
         }
-        private void ImageButton8_OnClick(object sender, RoutedEventArgs e)
+        private void Twitterlogin_OnClick(object sender, RoutedEventArgs e)
         {
             Sharelist.clicktwitter(null, null);
             if (Sharelist._WebTwitterWin._islogin == true)
