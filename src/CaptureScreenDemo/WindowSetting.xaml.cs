@@ -880,15 +880,15 @@ namespace CaptureScreenDemo
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ButtonBase_OnClick1(object sender, RoutedEventArgs e)
+        private void Btnselect1_OnClick(object sender, RoutedEventArgs e)
         {
             showButtonSelect(1);
         }
-        private void ButtonBase_OnClick2(object sender, RoutedEventArgs e)
+        private void Btnselect2_OnClick(object sender, RoutedEventArgs e)
         {
             this.showButtonSelect(2);
         }
-        private void ButtonBase_OnClick3(object sender, RoutedEventArgs e)
+        private void Btnselect3_OnClick(object sender, RoutedEventArgs e)
         {
             this.showButtonSelect(3);
         }
@@ -1039,7 +1039,7 @@ namespace CaptureScreenDemo
         /// Closes through the shared g_winsett reference and clears it, then hands focus back to
         /// the pen window and restarts its close timer.
         /// </summary>
-        private void ButtonBase_OnClick4(object sender, RoutedEventArgs e)
+        private void ImageButton1_OnClick(object sender, RoutedEventArgs e)
         {
             if (New_page.g_winsett != null)
             {
@@ -2244,7 +2244,7 @@ namespace CaptureScreenDemo
             NoteAPI.FlushMemory();
         }
 
-        private void ButtonBase_OnClick5(object sender, RoutedEventArgs e)
+        private void Btnselect4_OnClick(object sender, RoutedEventArgs e)
         {
             showButtonSelect(4);
         }
