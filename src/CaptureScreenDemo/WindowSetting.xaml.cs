@@ -1906,7 +1906,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// Same as ImageButton101_OnClick, for app slot 5 (myldata[4]).
         /// </summary>
-        private void ImageButton105_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButton107_OnClick(object sender, RoutedEventArgs e)
         {
             string mintpath = Comparetime();
             if (mintpath == null)
@@ -1956,7 +1956,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// Opens the add-app dialog modally, owned by this window so it stays on top.
         /// </summary>
-        private void ImageButton106_OnClick(object sender, RoutedEventArgs e)
+        private void OnClick_MoreApps(object sender, RoutedEventArgs e)
         {
             WindowAddApp _WindowAddApp = new WindowAddApp();
             _WindowAddApp.Owner = this;
@@ -1966,7 +1966,7 @@ namespace CaptureScreenDemo
         /// Lets the user pick an .exe and adds it as a new record that is in use at once. Picking a
         /// path already in the list does nothing.
         /// </summary>
-        private void ImageButton107_OnClick(object sender, RoutedEventArgs e)
+        private void OnClick_AddProgram(object sender, RoutedEventArgs e)
         {
             System.Windows.Forms.OpenFileDialog openFileDialog2 = new System.Windows.Forms.OpenFileDialog();
             openFileDialog2.InitialDirectory = "C:\\Program Files (x86)\\360\\360safe";//注意这里写路径时要用c:而不是c:\
@@ -2187,7 +2187,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// Same as ImageButton121_OnClick, for app slot 5 (myldata[4]).
         /// </summary>
-        private void ImageButton125_OnClick(object sender, RoutedEventArgs e)
+        private void ImageButton127_OnClick(object sender, RoutedEventArgs e)
         {
             if (App.g_appico1 == myldata[4].path)
             {
