@@ -2250,7 +2250,7 @@ namespace CaptureScreenDemo
         }
 
 
-        private void Settingpball1_OnClick(object sender, RoutedEventArgs e)
+        private void Settinghelpball2_OnClick(object sender, RoutedEventArgs e)
         {
             if (g_UserMun == 1)
             {
