@@ -2332,7 +2332,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// Stores "0" under IsZdGx and enables the manual update button.
         /// </summary>
-        private void Imageabout203_OnMouseDown(object sender, MouseButtonEventArgs e)
+        private void ImageAutoUpdateOff_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             g_isupdata = 0;
             NoteAPI.API_WritePrivateProfileString("main", "IsZdGx", g_isupdata.ToString());
@@ -2342,7 +2342,7 @@ namespace CaptureScreenDemo
         /// <summary>
         /// Stores "1" under IsZdGx. The update button is left in whatever state it is in.
         /// </summary>
-        private void Imageabout204_OnMouseDown(object sender, MouseButtonEventArgs e)
+        private void ImageAutoUpdateOn_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             g_isupdata = 1;
             NoteAPI.API_WritePrivateProfileString("main", "IsZdGx", g_isupdata.ToString());
