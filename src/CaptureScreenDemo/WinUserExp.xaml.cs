@@ -72,8 +72,8 @@ namespace CaptureScreenDemo
             NoteAPI.API_WritePrivateProfileString("main", "UserTiYan", WindowSetting.g_UserMun.ToString());
             if (New_page.g_winsett != null)
             {
-                New_page.g_winsett.UEClose.Visibility = Visibility.Visible;
-                New_page.g_winsett.UEShow.Visibility = Visibility.Hidden;
+                New_page.g_winsett.UETurnOn.Visibility = Visibility.Visible;
+                New_page.g_winsett.UETurnOff.Visibility = Visibility.Hidden;
             }
             User_Exp.Close();
         }
@@ -96,8 +96,8 @@ namespace CaptureScreenDemo
             NoteAPI.API_WritePrivateProfileString("main", "UserTiYan", WindowSetting.g_UserMun.ToString());
             if (New_page.g_winsett != null)
             {
-                New_page.g_winsett.UEClose.Visibility = Visibility.Hidden;
-                New_page.g_winsett.UEShow.Visibility = Visibility.Visible;
+                New_page.g_winsett.UETurnOn.Visibility = Visibility.Hidden;
+                New_page.g_winsett.UETurnOff.Visibility = Visibility.Visible;
             }
 
             User_Exp.Close();

@@ -1433,10 +1433,10 @@ namespace CaptureScreenDemo
             NoteAPI.setCanvasNewWay(BtnShow, 1);
             BtnShow.FontSize *= xsp;
             
-            NoteAPI.setCanvasNewWay(UEClose, 1);
-            UEClose.FontSize *= xsp;
-            NoteAPI.setCanvasNewWay(UEShow, 1);
-            UEShow.FontSize *= xsp;
+            NoteAPI.setCanvasNewWay(UETurnOn, 1);
+            UETurnOn.FontSize *= xsp;
+            NoteAPI.setCanvasNewWay(UETurnOff, 1);
+            UETurnOff.FontSize *= xsp;
             NoteAPI.setCanvasNewWay(ImageButton2, 1);
             ImageButton2.FontSize *= xsp;
             NoteAPI.setCanvasNewWay(ImageButton3, 1);
@@ -1575,13 +1575,13 @@ namespace CaptureScreenDemo
             // turns them off.
             if (g_UserMun == 1)
             {
-                UEClose.Visibility = Visibility.Hidden;
-                UEShow.Visibility = Visibility.Visible;
+                UETurnOn.Visibility = Visibility.Hidden;
+                UETurnOff.Visibility = Visibility.Visible;
             }
             else
             {
-                UEClose.Visibility = Visibility.Visible;
-                UEShow.Visibility = Visibility.Hidden;
+                UETurnOn.Visibility = Visibility.Visible;
+                UETurnOff.Visibility = Visibility.Hidden;
             }
 
             Grid1.Visibility = Visibility.Visible;
@@ -2298,7 +2298,7 @@ namespace CaptureScreenDemo
             }
         }
 
-        private void ButtonUE_OnClickClose(object sender, RoutedEventArgs e)
+        private void ButtonUE_OnClickTurnOn(object sender, RoutedEventArgs e)
         {
             WinUserExp _WinUserExp = new WinUserExp();
             _WinUserExp.ShowDialog();
@@ -2307,7 +2307,7 @@ namespace CaptureScreenDemo
         /// Turning statistics off stops the tracking SDK only if it was on, then stores "0" under
         /// UserTiYan so the choice lasts across restarts.
         /// </summary>
-        private void ButtonUE_OnClickShow(object sender, RoutedEventArgs e)
+        private void ButtonUE_OnClickTurnOff(object sender, RoutedEventArgs e)
         {
             if (g_UserMun == 1)
             {
@@ -2315,8 +2315,8 @@ namespace CaptureScreenDemo
             }
             g_UserMun = 0;
             NoteAPI.API_WritePrivateProfileString("main", "UserTiYan", g_UserMun.ToString());
-            UEClose.Visibility = Visibility.Visible;
-            UEShow.Visibility = Visibility.Hidden;
+            UETurnOn.Visibility = Visibility.Visible;
+            UETurnOff.Visibility = Visibility.Hidden;
         }
         private void Imageabout202_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
