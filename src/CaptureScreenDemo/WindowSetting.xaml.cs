@@ -78,14 +78,14 @@ namespace CaptureScreenDemo
             ComboBox1.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = "4" });
             ComboBox1.Items.Add(new System.Windows.Controls.ComboBoxItem() { Content = "5" });
             // A negative stored count falls back to index 2, which selects the third item, "3".
-            int g = NoteAPI.API_getListNum();
-            if (g < 0)
+            int listnum = NoteAPI.API_getListNum();
+            if (listnum < 0)
             {
-                g = 2;
+                listnum = 2;
             }
             // Setting SelectedIndex here raises ComboBox_OnSelectionChanged during construction,
             // which writes the same index back to the profile and updates ShowToWin.g_ShowWinmun.
-            ComboBox1.SelectedIndex = g;
+            ComboBox1.SelectedIndex = listnum;
             // Compaction has to run before the merge below: it drops records whose file no longer
             // exists and renumbers the rest as 1..n, so the merge can append at g_appnum + 1
             // without leaving gaps.
@@ -99,7 +99,7 @@ namespace CaptureScreenDemo
             String appnum = builder.ToString();
             g_appnum = Convert.ToInt32(appnum);
 
-            string appnumflag = CaptureScreenDemo.APIUtility.APIConfig.GetValueFromConfig("LocalAppNum");
+            string localappnum = CaptureScreenDemo.APIUtility.APIConfig.GetValueFromConfig("LocalAppNum");
             // With no stored apps, every configured LocalApp<i> whose file exists is appended as
             // not in use ("0"). The count is written after each append, so a failure part way
             // still leaves a consistent count.
@@ -107,7 +107,7 @@ namespace CaptureScreenDemo
             {
                 // The LocalAppNum config value has to parse as an integer, or Int32.Parse throws
                 // here.
-                for (int i = 0; i < Int32.Parse(appnumflag); i++)
+                for (int i = 0; i < Int32.Parse(localappnum); i++)
                 {
                     string apppath = CaptureScreenDemo.APIUtility.APIConfig.GetValueFromConfig("LocalApp" + i.ToString());
                     if (File.Exists(apppath))
@@ -136,12 +136,12 @@ namespace CaptureScreenDemo
                 // With apps already stored, a configured app is appended only if its exact path is
                 // not among the first oldappnum records, so repeated runs never add the same path
                 // twice.
-                for (int i = 0; i < Int32.Parse(appnumflag); i++)
+                for (int i = 0; i < Int32.Parse(localappnum); i++)
                 {
                     string appconfig = CaptureScreenDemo.APIUtility.APIConfig.GetValueFromConfig("LocalApp" + i.ToString());
                     if (File.Exists(appconfig))
                     {
-                        int flag = 0;
+                        int found = 0;
                         // Only the records that existed before this merge are searched. Entries
                         // appended during this loop are not compared again.
                         for (int j = 0; j < oldappnum; j++)
@@ -173,11 +173,11 @@ namespace CaptureScreenDemo
                             // file written with different casing counts as a new entry.
                             if (appconfig == md.path)
                             {
-                                flag = 1;
+                                found = 1;
                                 break;
                             }
                         }
-                        if (flag == 0)
+                        if (found == 0)
                         {
                             // Appends take the next free slot, and their in-use flag starts at "0"
                             // so that adding configured apps never changes which shortcuts are
@@ -248,11 +248,11 @@ namespace CaptureScreenDemo
             // loose in Pictures.
             NoteAPI.API_GetPicSavePath(picsavepath);
 
-            string uspath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
+            string picturespath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
             string usepath = null;
 
             //如果注册表中的值正好是图片目录
-            if (uspath == picsavepath.ToString())
+            if (picturespath == picsavepath.ToString())
             {
                 //如果存在此目录则不创建
                 if (!System.IO.Directory.Exists(picsavepath.ToString() + "\\SuperPencil_capture"))
@@ -281,13 +281,13 @@ namespace CaptureScreenDemo
             //如果注册保存的路径不存在则保存默认
             if (!System.IO.Directory.Exists(usepath))
             {
-                usepath = uspath + "\\SuperPencil_capture";
+                usepath = picturespath + "\\SuperPencil_capture";
                 //如果存在此目录则不创建
-                if (!System.IO.Directory.Exists(uspath + "\\SuperPencil_capture"))
+                if (!System.IO.Directory.Exists(picturespath + "\\SuperPencil_capture"))
                 {
                     try
                     {
-                        System.IO.Directory.CreateDirectory(uspath + "\\SuperPencil_capture");
+                        System.IO.Directory.CreateDirectory(picturespath + "\\SuperPencil_capture");
                     }
                     catch (System.IO.IOException e)
                     {
@@ -986,12 +986,12 @@ namespace CaptureScreenDemo
                 System.Windows.Forms.DialogResult.OK)
             {
                 appsavepath.Text = FolderBrowserDialog.SelectedPath;
-                string aa = appsavepath.Text;
+                string spath = appsavepath.Text;
                 // Checks whether the chosen path already ends in a backslash, as drive roots such
                 // as "D:\" do, so that joining with "SuperPencil_capture" does not double the
                 // separator. "D:\" gives "D:\SuperPencil_capture" and "D:\Shots" gives
                 // "D:\Shots\SuperPencil_capture".
-                string sAfix = aa.Substring(aa.Length - 1);
+                string sAfix = spath.Substring(spath.Length - 1);
                 bool charIsDigit = sAfix.Contains("\\");
 
                 if (charIsDigit == true)
