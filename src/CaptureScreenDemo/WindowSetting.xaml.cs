@@ -379,8 +379,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void ChouseBorW()
         {
-            bool a = System.Windows.Forms.SystemInformation.HighContrast;
-            if (a == true)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 System.Windows.Media.Color col3 = System.Windows.SystemColors.DesktopColor;
 
@@ -689,8 +688,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void chouseduibi()
         {
-            bool a = System.Windows.Forms.SystemInformation.HighContrast;
-            if (a == true)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 System.Windows.Media.Color col3 = System.Windows.SystemColors.DesktopColor;
 
@@ -992,9 +990,8 @@ namespace CaptureScreenDemo
                 // separator. "D:\" gives "D:\SuperPencil_capture" and "D:\Shots" gives
                 // "D:\Shots\SuperPencil_capture".
                 string sAfix = spath.Substring(spath.Length - 1);
-                bool charIsDigit = sAfix.Contains("\\");
 
-                if (charIsDigit == true)
+                if (sAfix.Contains("\\"))
                 {
                     appsavepath.Text += "SuperPencil_capture";
                     // The new path is stored before the folder is created, so the stored path
@@ -1070,11 +1067,9 @@ namespace CaptureScreenDemo
                 string category = "Settings";
                 string action = "Widget_number";
                 string label = "";
-                int value = 0;
-                value = selectedIndex + 1;
-                NoteAPI.API_trackEvent(category, action, label, value,null,null,null,null);
+                NoteAPI.API_trackEvent(category, action, label, selectedIndex + 1,null,null,null,null);
             }
-            ShowToWin.g_ShowWinmun = int.Parse(selectedIndex.ToString()) + 1;//更新
+            ShowToWin.g_ShowWinmun = selectedIndex + 1;//更新
 
             // The live widget window, if one exists, reloads its list so the new count takes
             // effect at once.
@@ -1129,8 +1124,7 @@ namespace CaptureScreenDemo
             ShowToWin.g_showmode = 1;
             //存在指针判断并存在无应用截图vl队列话直接显示,不存在截图vl队列话找母窗口创建
             int[] bh = new int[ShowToWin.g_ShowWinmun];   
-            bool flag = NoteAPI.RendShowdeskId(bh);
-            if (flag == true)
+            if (NoteAPI.RendShowdeskId(bh))
             {
                 // A new widget window is created from the ids; an existing one is reloaded with
                 // findlistid instead of being replaced.
@@ -1191,8 +1185,7 @@ namespace CaptureScreenDemo
         public void setofffontsize(TextBlock ui)
         {
             double xsp = NoteAPI.returnScreenXSN();
-            double a = (double)ui.FontSize;
-            ui.FontSize = a * xsp;
+            ui.FontSize = ui.FontSize * xsp;
         }
 
         /// <summary>
@@ -1204,7 +1197,7 @@ namespace CaptureScreenDemo
         {
             SolidColorBrush uibackGroung = new SolidColorBrush(Color.FromArgb(255, 0, 0, 255));
 
-            ComboBox1.Background = uibackGroung as Brush;
+            ComboBox1.Background = uibackGroung;
             ImageButton2.Foreground = Brushes.White;
             ImageButton3.Foreground = Brushes.White;
             ImageButton201.Foreground = Brushes.White;
@@ -1225,13 +1218,13 @@ namespace CaptureScreenDemo
             ImageButton104.Foreground = Brushes.White;
             ImageButton107.Foreground = Brushes.White;
             SolidColorBrush uibackGroung2 = new SolidColorBrush(Color.FromArgb(255, 123, 123, 123));
-            ImageButton121.Foreground = uibackGroung2 as Brush;
-            ImageButton122.Foreground = uibackGroung2 as Brush;
-            ImageButton123.Foreground = uibackGroung2 as Brush;
-            ImageButton124.Foreground = uibackGroung2 as Brush;
-            ImageButton127.Foreground = uibackGroung2 as Brush;
-            ImageButton105.Foreground = uibackGroung2 as Brush;
-            ImageButton106.Foreground = uibackGroung2 as Brush;
+            ImageButton121.Foreground = uibackGroung2;
+            ImageButton122.Foreground = uibackGroung2;
+            ImageButton123.Foreground = uibackGroung2;
+            ImageButton124.Foreground = uibackGroung2;
+            ImageButton127.Foreground = uibackGroung2;
+            ImageButton105.Foreground = uibackGroung2;
+            ImageButton106.Foreground = uibackGroung2;
             SolidColorBrush uibackGroung3 = new SolidColorBrush(Color.FromArgb(255, 255, 109, 29));
             TextBlock2.Foreground = Brushes.Black;
             TextBlock3.Foreground = Brushes.Black;
@@ -1239,12 +1232,12 @@ namespace CaptureScreenDemo
             TextBlock5.Foreground = Brushes.Black;
             TextBlock6.Foreground = Brushes.Black;
             TextBlock7.Foreground = Brushes.Black;
-            TextBlock8.Foreground = uibackGroung3 as Brush;
+            TextBlock8.Foreground = uibackGroung3;
             TextBlock9.Foreground = Brushes.Black;
             TextBlock201.Foreground = Brushes.Black;
-            TextBlock202.Foreground = uibackGroung3 as Brush;
-            TextBlock203.Foreground = uibackGroung3 as Brush;
-            TextBlockfindnewbuild.Foreground = uibackGroung3 as Brush;
+            TextBlock202.Foreground = uibackGroung3;
+            TextBlock203.Foreground = uibackGroung3;
+            TextBlockfindnewbuild.Foreground = uibackGroung3;
             TextBlock204.Foreground = Brushes.Black;
         }
         /// <summary>
@@ -2620,8 +2613,7 @@ namespace CaptureScreenDemo
         /// </summary>
         private void Isduibi(bool mousein,int num)
         {
-            bool a = System.Windows.Forms.SystemInformation.HighContrast;
-            if (a == true)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 System.Windows.Media.Color col3 = System.Windows.SystemColors.DesktopColor;
 
