@@ -96,8 +96,7 @@ namespace CaptureScreenDemo
             // apppath<n>, appname<n>, apptime<n>, appuse<n> and appid<n>, where n runs from 1 to
             // appnum.
             NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", builder);
-            String appnum = builder.ToString();
-            g_appnum = Convert.ToInt32(appnum);
+            g_appnum = Convert.ToInt32(builder.ToString());
 
             string localappnum = CaptureScreenDemo.APIUtility.APIConfig.GetValueFromConfig("LocalAppNum");
             // With no stored apps, every configured LocalApp<i> whose file exists is appended as
@@ -332,10 +331,9 @@ namespace CaptureScreenDemo
 
             System.Text.StringBuilder sbAppnum = new System.Text.StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", sbAppnum);
-            String appnumAppnum = sbAppnum.ToString();
             // This value read from the profile is replaced on the next line. The in-memory list
             // count is what the rest of the window uses.
-            g_appnum = Convert.ToInt32(appnumAppnum);
+            g_appnum = Convert.ToInt32(sbAppnum.ToString());
 
             // From here on, g_appnum equals myldata.Count, so indexing myldata[0 .. g_appnum-1]
             // stays in range.
@@ -424,9 +422,8 @@ namespace CaptureScreenDemo
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder(260);
             NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", sb);
-            String appnum = sb.ToString();
             // appnum has to hold an integer string; Convert.ToInt32 throws on anything else.
-            g_appnum = Convert.ToInt32(appnum);
+            g_appnum = Convert.ToInt32(sb.ToString());
             int len = 0;
             List<mysettingdata> list = new List<mysettingdata>();
             for (int i = 0; i < g_appnum; i++)
@@ -1161,14 +1158,12 @@ namespace CaptureScreenDemo
         /// </summary>
         private void ButtonBase_OnClickUpDate(object sender, RoutedEventArgs e)
         {
-            String sourpath = System.AppDomain.CurrentDomain.BaseDirectory;
-            string file = sourpath + "Updata.exe";
+            string file = System.AppDomain.CurrentDomain.BaseDirectory + "Updata.exe";
 
             if (!System.IO.File.Exists(file))
             {
                 return;
             }
-            int p = g_isupdata;
 
             try
             {
@@ -1599,8 +1594,7 @@ namespace CaptureScreenDemo
         private void UpdateTextRight()
         {
             UpdateVersion _updateversion = new UpdateVersion();
-            int gisupdata = 0;
-            gisupdata = _updateversion.updataxianshi();
+            int gisupdata = _updateversion.updataxianshi();
 
             this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal
                     , new ThreadStart(delegate
@@ -2280,8 +2274,7 @@ namespace CaptureScreenDemo
                 NoteAPI.API_trackEvent(category, action, label, 0, parameter, value,null,null);
             }
 
-            String sourpath = System.AppDomain.CurrentDomain.BaseDirectory;
-            var path = sourpath + "EvritraSuperPencilHelp.htm";
+            var path = System.AppDomain.CurrentDomain.BaseDirectory + "EvritraSuperPencilHelp.htm";
             try
             {
                 System.Diagnostics.Process.Start(path);
@@ -2350,12 +2343,10 @@ namespace CaptureScreenDemo
         {
             try
             {
-                string sourcepath = System.AppDomain.CurrentDomain.BaseDirectory;
-                string sourcepath2 = sourcepath;
-                sourcepath2 += "help\\";
+                string sourcepath = System.AppDomain.CurrentDomain.BaseDirectory + "help\\";
                 if (!App.g_islangen)
                 {
-                    string startpath = sourcepath2 + "\\ILA_zh-CN.htm";
+                    string startpath = sourcepath + "\\ILA_zh-CN.htm";
                     if (System.IO.File.Exists(startpath))
                     {
                         try
@@ -2369,7 +2360,7 @@ namespace CaptureScreenDemo
                 }
                 else
                 {
-                    string startpath = sourcepath2 + "\\ILA_en-US.htm";
+                    string startpath = sourcepath + "\\ILA_en-US.htm";
                     if (System.IO.File.Exists(startpath))
                     {
                         try
