@@ -1190,7 +1190,7 @@ namespace CaptureScreenDemo
         /// </summary>
         private void changeinit()
         {
-            SolidColorBrush uibackGroung = new SolidColorBrush(Color.FromArgb(255, 0, 0, 255));
+            SolidColorBrush uibackGroung = new SolidColorBrush(Colors.Blue);
 
             ComboBox1.Background = uibackGroung;
             ImageButton2.Foreground = Brushes.White;
