@@ -16,13 +16,11 @@ namespace CaptureScreenDemo
             Microsoft.Win32.SystemEvents.UserPreferenceChanged += new Microsoft.Win32.UserPreferenceChangedEventHandler(UserPreferenceChanged);
             ChouseBorW();
 
-            StringBuilder myaaa = new StringBuilder(260);
-            NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", myaaa);
-            string applistsss = myaaa.ToString();
-            int magh = Convert.ToInt32(applistsss);//添加列数
-            WindowSetting.g_appnum=magh;//添加列数
+            StringBuilder builder = new StringBuilder(260);
+            NoteAPI.API_GetPrivateProfileString("main", "appnum", "0", builder);
+            WindowSetting.g_appnum = Convert.ToInt32(builder.ToString());//添加列数
 
-            Array.Clear(WindowSetting.m_app,0,20);
+            Array.Clear(WindowSetting.m_app, 0, WindowSetting.m_app.Length);
             for (int i = 0; i < WindowSetting.g_appnum; i++)
             {
                 WindowSetting.m_app[i] = new WindowApp(WindowSetting.myldata[i]);
@@ -43,8 +41,7 @@ namespace CaptureScreenDemo
         /// </summary>
         public void ChouseBorW()
         {
-            bool isH = System.Windows.Forms.SystemInformation.HighContrast;
-            if (isH)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 System.Windows.Media.Color c = System.Windows.SystemColors.DesktopColor;
                 uint r = c.R;
@@ -93,12 +90,12 @@ namespace CaptureScreenDemo
         /// <param name="e"></param>
         private void WindowAddApp_OnLoaded(object sender, RoutedEventArgs e)
         {
-            var m_translateFactor = NoteAPI.returnScreenXSN();
-               this.Width = this.Width * m_translateFactor;
-                this.Height = this.Height * m_translateFactor;
+            var translateFactor = NoteAPI.returnScreenXSN();
+               this.Width = this.Width * translateFactor;
+                this.Height = this.Height * translateFactor;
 
                 NoteAPI.setCanvasNewWay(TextBlock112, 1);
-                TextBlock112.FontSize = TextBlock112.FontSize * m_translateFactor;
+                TextBlock112.FontSize = TextBlock112.FontSize * translateFactor;
                 NoteAPI.setCanvasNewWay(addAppclose, 1);
                 NoteAPI.setCanvasNewWay(addAppclose1, 1);
                 NoteAPI.setCanvasNewWay(top_bg, 1);
@@ -113,8 +110,6 @@ namespace CaptureScreenDemo
 
         private void WindowAddApp_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            e.GetPosition(this);
-            var m_translateFactor = NoteAPI.returnScreenXSN();
             if (e.ChangedButton == MouseButton.Left)
             {
                 this.DragMove();
