@@ -19,8 +19,7 @@ namespace CaptureScreenDemo
          ChouseBorW();
          Image1.Source = NoteAPI.API_GetIcon(md.path);
          TextBlock1.Text = (md.name);
-         var isuse = md.isuse;
-         showWitchButton(isuse);
+         showWitchButton(md.isuse);
          m_md = md;
       }
 
@@ -34,8 +33,7 @@ namespace CaptureScreenDemo
       /// </summary>
       public void ChouseBorW()
       {
-         bool isH = System.Windows.Forms.SystemInformation.HighContrast;
-         if (isH)
+         if (System.Windows.Forms.SystemInformation.HighContrast)
          {
             System.Windows.Media.Color c = System.Windows.SystemColors.DesktopColor;
             uint r = c.R;
@@ -106,9 +104,9 @@ namespace CaptureScreenDemo
       /// <param name="e"></param>
       private void WindowApp_OnLoaded(object sender, RoutedEventArgs e)
       {
-         var m_translateFactor = NoteAPI.returnScreenXSN();
-         this.Width = this.ActualWidth * m_translateFactor;
-         this.Height = this.ActualHeight * m_translateFactor;
+         var translateFactor = NoteAPI.returnScreenXSN();
+         this.Width = this.ActualWidth * translateFactor;
+         this.Height = this.ActualHeight * translateFactor;
       }
 
       public void SetNewPosition()
@@ -152,8 +150,7 @@ namespace CaptureScreenDemo
                }
                else
                {
-                  var a = string.Compare(maxtime, msd.xgsj);
-                  if (a > 0)
+                  if (string.Compare(maxtime, msd.xgsj) > 0)
                   {
                      maxtime = msd.xgsj;
                      id = msd.id;
@@ -268,7 +265,7 @@ namespace CaptureScreenDemo
          WindowSetting.myldata[id2].isuse = mode;
          WindowSetting.myldata[id2].xgsj = NoteAPI.Getfiletime();
       }
-      private void ImageButton_OnClick1(object sender, RoutedEventArgs e)
+      private void ImageButton104_OnClick(object sender, RoutedEventArgs e)
       {
          //0,关。1，开
          showclick("1",m_md.id);
@@ -280,7 +277,7 @@ namespace CaptureScreenDemo
          }
       }
 
-      private void ImageButton_OnClick2(object sender, RoutedEventArgs e)
+      private void ImageButton105_OnClick(object sender, RoutedEventArgs e)
       {
          showclick("0",m_md.id);
          New_page.g_winsett.Refreshsetting();  //刷新setting当前向日葵软件状态
