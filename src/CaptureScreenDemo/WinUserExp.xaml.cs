@@ -33,10 +33,9 @@ namespace CaptureScreenDemo
 
         public void ChouseBorW()
         {
-            bool bIsHighContrast = System.Windows.Forms.SystemInformation.HighContrast;
             // In high contrast mode, only a pure black or pure white desktop changes anything. Any
             // other desktop colour keeps the previous colours and LangIndex.
-            if (bIsHighContrast == true)
+            if (System.Windows.Forms.SystemInformation.HighContrast)
             {
                 Color ee = SystemColors.DesktopColor;
                 uint red = ee.R;
@@ -142,9 +141,7 @@ namespace CaptureScreenDemo
 
             TextBlock1.Foreground = Brushes.Black;
             TextBlock2.Foreground = Brushes.Black;
-            var converter = new System.Windows.Media.BrushConverter();
-            var brush = converter.ConvertFromString("#AEAEAE") as System.Windows.Media.Brush;
-            TextBlock3.Foreground = brush;
+            TextBlock3.Foreground = new System.Windows.Media.BrushConverter().ConvertFromString("#AEAEAE") as System.Windows.Media.Brush;
 
             // This is an opaque mid grey, written as (255, 123, 123, 123).
             ImageButton1.Foreground = new SolidColorBrush(Color.FromArgb(255, 123, 123, 123));
